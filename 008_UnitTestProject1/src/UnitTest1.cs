@@ -1,9 +1,11 @@
+using System.IO;
+using System.IO.Compression;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 
 namespace UnitTestProject1
 {
     /// <summary>
-    /// Runs against fixed local drive paths, so it only passes where that archive exists.
+    /// Makes its own small archive in a temporary folder and extracts one entry from it.
     /// </summary>
     [TestClass]
     public class UnitTest1
@@ -11,9 +13,20 @@ namespace UnitTestProject1
         [TestMethod]
         public void TestMethod1()
         {
+            string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(dir);
+            string zipFile = Path.Combine(dir, "loggerfiles.zip");
+            using (ZipArchive archive = ZipFile.Open(zipFile, ZipArchiveMode.Create))
+            {
+                using (var w = new StreamWriter(archive.CreateEntry("other.txt").Open())) w.Write("not this one");
+                using (var w = new StreamWriter(archive.CreateEntry("focCallHistory.txt").Open())) w.Write("K1ABC,FN42");
+            }
+
             LANNONOR.Zip.Zip zip = new LANNONOR.Zip.Zip();
-            // No assertion follows; the test fails only if this call throws.
-            zip.UnzipEntryToFile(@"F:\tmp\loggerfiles.zip", "focCallHistory.txt", @"f:\tmpx\xxx.txt");
+            zip.UnzipEntryToFile(zipFile, "focCallHistory.txt", Path.Combine(dir, "xxx.txt"));
+
+            Assert.AreEqual("K1ABC,FN42", File.ReadAllText(Path.Combine(dir, "xxx.txt")));
+            Directory.Delete(dir, true);
         }
     }
 }

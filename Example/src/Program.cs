@@ -1,0 +1,56 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using LANNONORWindowsControls;
+
+namespace Example
+{
+    /// <summary>
+    /// Does the host program's part: creates the back end's classes for one job and prints what
+    /// comes back. Usage: Example.exe &lt;job&gt; [arguments]
+    /// </summary>
+    static class Program
+    {
+        [STAThread]
+        static int Main(string[] args)
+        {
+            if (args.Length == 0)
+            {
+                Console.WriteLine("jobs: controls | unzip <archive> <entry> <output>");
+                return 1;
+            }
+            switch (args[0])
+            {
+                case "controls": Controls(); break;
+                case "unzip": Unzip(args[1], args[2], args[3]); break;
+                default: Console.WriteLine("unknown job " + args[0]); return 1;
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// One form showing the controls; ValueChanged values are printed.
+        /// </summary>
+        static void Controls()
+        {
+            var form = new Form { Text = "Back end controls", ClientSize = new Size(640, 300) };
+            var spinner = new TrackBarSpinner { Location = new Point(40, 10) };
+            spinner.LabelPercent = true;
+            spinner.Minimum = 0;
+            spinner.Maximum = 100;
+            spinner.Value = 70;
+            spinner.ValueChanged += (sender, value) => Console.WriteLine("ValueChanged " + value);
+            var label = new VerticalLabel { Location = new Point(8, 10), Size = new Size(24, 120), Text = "Vertical" };
+            form.Controls.Add(spinner);
+            form.Controls.Add(label);
+            Application.Run(form);
+        }
+
+        static void Unzip(string archive, string entry, string output)
+        {
+            new LANNONOR.Zip.Zip().UnzipEntryToFile(archive, entry, output);
+            Console.WriteLine(output + ": " + new FileInfo(output).Length + " bytes");
+        }
+    }
+}
