@@ -2,6 +2,8 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
+using LANNONOR.LOGic;
+using LANNONOR.UtilFunctions.HamFunctions;
 using LANNONORWindowsControls;
 
 namespace Example
@@ -17,13 +19,19 @@ namespace Example
         {
             if (args.Length == 0)
             {
-                Console.WriteLine("jobs: controls | unzip <archive> <entry> <output>");
+                Console.WriteLine("jobs: controls | unzip <archive> <entry> <output> | grid <lat> <lon> | fromgrid <locator>\n" +
+                    "  | closest <lat> <lon> <comment> | callsign <text> | iota <file.xml>");
                 return 1;
             }
             switch (args[0])
             {
                 case "controls": Controls(); break;
                 case "unzip": Unzip(args[1], args[2], args[3]); break;
+                case "grid": Console.WriteLine(GridSquares.ToGrid(new LatLon(double.Parse(args[1]), double.Parse(args[2])))); break;
+                case "fromgrid": FromGrid(args[1]); break;
+                case "closest": Closest(double.Parse(args[1]), double.Parse(args[2]), args[3]); break;
+                case "callsign": Console.WriteLine(HamFunctions.IsCallsign(args[1])); break;
+                case "iota": Console.WriteLine(new ImportIOTA().Import(File.ReadAllText(args[1]))); break;
                 default: Console.WriteLine("unknown job " + args[0]); return 1;
             }
             return 0;
@@ -51,6 +59,22 @@ namespace Example
         {
             new LANNONOR.Zip.Zip().UnzipEntryToFile(archive, entry, output);
             Console.WriteLine(output + ": " + new FileInfo(output).Length + " bytes");
+        }
+
+        static void FromGrid(string locator)
+        {
+            LatLon latLon = GridSquares.FromGrid(locator);
+            Console.WriteLine(latLon == null ? "not a locator" : latLon.Lat + " " + latLon.Lon);
+        }
+
+        static void Closest(double lat, double lon, string comment)
+        {
+            ClosestGridSquare closest = new GridSquares().ClosestGridSquareFromComment(lat, lon, comment);
+            if (closest == null)
+                Console.WriteLine("the comment holds fewer than two locators");
+            else
+                Console.WriteLine("closest " + closest.GridSquareClosest + " " + Math.Round(closest.DXKMClosest) + " km, farthest " +
+                    closest.GridSquareFarthest + " " + Math.Round(closest.DXKMFarthest) + " km");
         }
     }
 }
