@@ -10,6 +10,9 @@ using LANNONOR.FormUpload;
 
 namespace LANNONOR.LOGic.UploadeQSL
 {
+	using StringParser = LANNONOR.StringParser.StringParser;
+	using FormUpload = LANNONOR.FormUpload.FormUpload;
+
 	public class WarningRec
 	{
 		public DateTime? Date { get; set; }
@@ -32,6 +35,10 @@ namespace LANNONOR.LOGic.UploadeQSL
 		public string Result { get { return _Result; } }
 		public int RecordsAdded { get { return _RecordsAdded; } }
 		public ArrayList Warnings { get { return _warnings; } }
+		/// <summary>
+		/// The address Send posts the ADIF file to.
+		/// </summary>
+		public string URL { get; set; } = "https://www.eqsl.cc/qslcard/ImportADIF.cfm";
 
 		public string Send(string ADIFFile, string User, string Password)
 		{
@@ -51,7 +58,7 @@ namespace LANNONOR.LOGic.UploadeQSL
 
 			post_parameters.Add("AsyncMode", "False");
 
-			string uri = "https://www.eqsl.cc/qslcard/ImportADIF.cfm";
+			string uri = URL;
 			string userAgent = "LOGic/LANNONOR .Net Library";
 			HttpWebResponse webResponse = FormUpload.MultipartFormDataPost(uri, userAgent, post_parameters);
 

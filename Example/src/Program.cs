@@ -20,7 +20,8 @@ namespace Example
             if (args.Length == 0)
             {
                 Console.WriteLine("jobs: controls | unzip <archive> <entry> <output> | grid <lat> <lon> | fromgrid <locator>\n" +
-                    "  | closest <lat> <lon> <comment> | callsign <text> | iota <file.xml>");
+                    "  | closest <lat> <lon> <comment> | callsign <text> | iota <file.xml>\n" +
+                    "  | eqsl <adif file> <user> <password> [address]");
                 return 1;
             }
             switch (args[0])
@@ -32,6 +33,7 @@ namespace Example
                 case "closest": Closest(double.Parse(args[1]), double.Parse(args[2]), args[3]); break;
                 case "callsign": Console.WriteLine(HamFunctions.IsCallsign(args[1])); break;
                 case "iota": Console.WriteLine(new ImportIOTA().Import(File.ReadAllText(args[1]))); break;
+                case "eqsl": EQSL(args[1], args[2], args[3], args.Length > 4 ? args[4] : null); break;
                 default: Console.WriteLine("unknown job " + args[0]); return 1;
             }
             return 0;
@@ -75,6 +77,18 @@ namespace Example
             else
                 Console.WriteLine("closest " + closest.GridSquareClosest + " " + Math.Round(closest.DXKMClosest) + " km, farthest " +
                     closest.GridSquareFarthest + " " + Math.Round(closest.DXKMFarthest) + " km");
+        }
+
+        static void EQSL(string adifFile, string user, string password, string address)
+        {
+            var upload = new LANNONOR.LOGic.UploadeQSL.UploadeQSL();
+            if (address != null)
+                upload.URL = address;
+            upload.Send(adifFile, user, password);
+            Console.WriteLine("Result: " + upload.Result);
+            Console.WriteLine("RecordsAdded: " + upload.RecordsAdded);
+            foreach (LANNONOR.LOGic.UploadeQSL.WarningRec warning in upload.Warnings)
+                Console.WriteLine("Warning: " + warning.Date?.ToString("yyyy-MM-dd") + " " + warning.CallSign + " " + warning.Message);
         }
     }
 }
