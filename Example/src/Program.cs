@@ -1,10 +1,13 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using LANNONOR.LOGic;
 using LANNONOR.UtilFunctions.HamFunctions;
 using LANNONORWindowsControls;
+using LOGicModel;
+using LOGicModel.HamObjects;
 
 namespace Example
 {
@@ -21,20 +24,32 @@ namespace Example
             {
                 Console.WriteLine("jobs: controls | unzip <archive> <entry> <output> | grid <lat> <lon> | fromgrid <locator>\n" +
                     "  | closest <lat> <lon> <comment> | callsign <text> | iota <file.xml>\n" +
-                    "  | eqsl <adif file> <user> <password> [address]");
+                    "  | eqsl <adif file> <user> <password> [address] | band <data file> <MHz> | mode <data file> <mode>\n" +
+                    "  | prefix <data file> <dxcc prefix>");
                 return 1;
             }
-            switch (args[0])
+            try
             {
-                case "controls": Controls(); break;
-                case "unzip": Unzip(args[1], args[2], args[3]); break;
-                case "grid": Console.WriteLine(GridSquares.ToGrid(new LatLon(double.Parse(args[1]), double.Parse(args[2])))); break;
-                case "fromgrid": FromGrid(args[1]); break;
-                case "closest": Closest(double.Parse(args[1]), double.Parse(args[2]), args[3]); break;
-                case "callsign": Console.WriteLine(HamFunctions.IsCallsign(args[1])); break;
-                case "iota": Console.WriteLine(new ImportIOTA().Import(File.ReadAllText(args[1]))); break;
-                case "eqsl": EQSL(args[1], args[2], args[3], args.Length > 4 ? args[4] : null); break;
-                default: Console.WriteLine("unknown job " + args[0]); return 1;
+                switch (args[0])
+                {
+                    case "controls": Controls(); break;
+                    case "unzip": Unzip(args[1], args[2], args[3]); break;
+                    case "grid": Console.WriteLine(GridSquares.ToGrid(new LatLon(double.Parse(args[1]), double.Parse(args[2])))); break;
+                    case "fromgrid": FromGrid(args[1]); break;
+                    case "closest": Closest(double.Parse(args[1]), double.Parse(args[2]), args[3]); break;
+                    case "callsign": Console.WriteLine(HamFunctions.IsCallsign(args[1])); break;
+                    case "iota": Console.WriteLine(new ImportIOTA().Import(File.ReadAllText(args[1]))); break;
+                    case "eqsl": EQSL(args[1], args[2], args[3], args.Length > 4 ? args[4] : null); break;
+                    case "band": Band(args[1], double.Parse(args[2])); break;
+                    case "mode": Mode(args[1], args[2]); break;
+                    case "prefix": Prefix(args[1], args[2]); break;
+                    default: Console.WriteLine("unknown job " + args[0]); return 1;
+                }
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine("error: " + ex.Message);
+                return 1;
             }
             return 0;
         }
@@ -89,6 +104,35 @@ namespace Example
             Console.WriteLine("RecordsAdded: " + upload.RecordsAdded);
             foreach (LANNONOR.LOGic.UploadeQSL.WarningRec warning in upload.Warnings)
                 Console.WriteLine("Warning: " + warning.Date?.ToString("yyyy-MM-dd") + " " + warning.CallSign + " " + warning.Message);
+        }
+
+        static void Band(string dataFile, double frequency)
+        {
+            var bands = new Bands { DataSource = dataFile };
+            Bandmstr band = bands.GetBand(frequency);
+            Console.WriteLine("band: \"" + bands.GetBandName(frequency) + "\"" + (band == null ? "" : " (" + band.Freq_L + " - " + band.Freq_H + " MHz)"));
+        }
+
+        static void Mode(string dataFile, string mode)
+        {
+            var modes = new Modes { DataSource = dataFile };
+            Console.WriteLine("rig mode: " + modes.GetRigModeFromActualMode(mode) + ", base mode: " + new ModeComparable(mode).BaseMode);
+        }
+
+        static void Prefix(string dataFile, string dxccPrefix)
+        {
+            using (var logic = new LOGicEntities(GetConnectionString.DataSource(dataFile)))
+            {
+                Prefix prefix = logic.Prefixes.ToList().First(p => p.Dxcc_Pfx == dxccPrefix);
+                Prefix copy = prefix.Clone();
+                copy.BlankNullStringFields();
+                Console.WriteLine("Source: " + prefix.Source + " / " + prefix.SourceText);
+                Console.WriteLine("DxccProper: " + prefix.DxccProper);
+                Console.WriteLine("LocationUnique: " + prefix.LocationUnique + " / " + prefix.LocationUniqueProper);
+                Console.WriteLine("TimezoneDisplay: \"" + prefix.TimezoneDisplay() + "\"");
+                Console.WriteLine("Comment after BlankNullStringFields on a clone: \"" + copy.Comment + "\" (row: " + (prefix.Comment ?? "null") + ")");
+                Console.WriteLine("VFPSQLQuote: " + prefix.Dxcc.VFPSQLQuote());
+            }
         }
     }
 }
