@@ -1153,8 +1153,8 @@ namespace LANNONOR.Internet
             }
 
             totalStopwatch.Stop();
-            //  Speed = Full Block / (Time taken / 1000ms)
-            currentspeed = (DOWNLOADBLOCKSIZE * 100) / (totalStopwatch.ElapsedMilliseconds / 1000.0);
+            //  Speed = Bytes read / (Time taken / 1000ms)
+            currentspeed = nTotalRead / (totalStopwatch.ElapsedMilliseconds / 1000.0);
             this.StatusTimer.Enabled = false;
             if (isHttp)
             {

@@ -16,7 +16,7 @@ namespace UnitTestProject1
             string adif = Path.GetTempFileName();
             File.WriteAllText(adif, "test <EOH>\n<CALL:5>K1ABC <QSO_DATE:8>20240115 <TIME_ON:4>1200 <BAND:3>20m <MODE:3>SSB <EOR>\n" +
                 "<CALL:5>DL1XY <QSO_DATE:8>20240116 <TIME_ON:4>1300 <BAND:3>40m <MODE:2>CW <EOR>\n<CALL:4>G3XY <BAND:3>40m <EOR>\n");
-            using (var server = new StubServer("eqsl_server.py", "--user K1ABC --password secret"))
+            using (var server = StubServer.Stub("eqsl_server.py", "--user K1ABC --password secret"))
             {
                 var first = new UploadeQSL { URL = server.Address + "qslcard/ImportADIF.cfm" };
                 first.Send(adif, "K1ABC", "secret");

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using LANNONOR.Internet;
 using LANNONOR.LOGic;
 using LANNONOR.UtilFunctions.HamFunctions;
 using LANNONORWindowsControls;
@@ -25,7 +26,7 @@ namespace Example
                 Console.WriteLine("jobs: controls | unzip <archive> <entry> <output> | grid <lat> <lon> | fromgrid <locator>\n" +
                     "  | closest <lat> <lon> <comment> | callsign <text> | iota <file.xml>\n" +
                     "  | eqsl <adif file> <user> <password> [address] | band <data file> <MHz> | mode <data file> <mode>\n" +
-                    "  | prefix <data file> <dxcc prefix>");
+                    "  | prefix <data file> <dxcc prefix> | download [url] [save-as file]");
                 return 1;
             }
             try
@@ -43,6 +44,7 @@ namespace Example
                     case "band": Band(args[1], double.Parse(args[2])); break;
                     case "mode": Mode(args[1], args[2]); break;
                     case "prefix": Prefix(args[1], args[2]); break;
+                    case "download": Download(args.FirstOrDefault(a => a.Contains("://")), args.Skip(1).FirstOrDefault(a => !a.Contains("://"))); break;
                     default: Console.WriteLine("unknown job " + args[0]); return 1;
                 }
             }
@@ -59,7 +61,7 @@ namespace Example
         /// </summary>
         static void Controls()
         {
-            var form = new Form { Text = "Back end controls", ClientSize = new Size(640, 300) };
+            var form = new Form { Text = "Back end controls", ClientSize = new Size(720, 320) };
             var spinner = new TrackBarSpinner { Location = new Point(40, 10) };
             spinner.LabelPercent = true;
             spinner.Minimum = 0;
@@ -67,8 +69,11 @@ namespace Example
             spinner.Value = 70;
             spinner.ValueChanged += (sender, value) => Console.WriteLine("ValueChanged " + value);
             var label = new VerticalLabel { Location = new Point(8, 10), Size = new Size(24, 120), Text = "Vertical" };
+            var download = new DownloadControl { Location = new Point(10, 140), ConfigSection = "Example", URL = "http://127.0.0.1:8000/" };
             form.Controls.Add(spinner);
             form.Controls.Add(label);
+            form.Controls.Add(download);
+            download.init();
             Application.Run(form);
         }
 
@@ -133,6 +138,28 @@ namespace Example
                 Console.WriteLine("Comment after BlankNullStringFields on a clone: \"" + copy.Comment + "\" (row: " + (prefix.Comment ?? "null") + ")");
                 Console.WriteLine("VFPSQLQuote: " + prefix.Dxcc.VFPSQLQuote());
             }
+        }
+
+        /// <summary>
+        /// Without a URL, the one kept in the control's config file (URLs.config, section Example)
+        /// is taken; closing the form writes it back.
+        /// </summary>
+        static void Download(string url, string saveAs)
+        {
+            var form = new Form { Text = "Download", ClientSize = new Size(720, 170) };
+            var download = new DownloadControl { ConfigSection = "Example", SaveAsFilename = saveAs };
+            form.Controls.Add(download);
+            form.Show();
+            download.init();
+            if (url != null)
+                download.URL = url;
+            download.DownloadWait();
+            Console.WriteLine(download.URL + ": " + download.Controls["lblStatus"].Text);
+            if (saveAs == null)
+                Console.WriteLine("Results: " + download.Results.Length + " characters");
+            else
+                Console.WriteLine(saveAs + ": " + (File.Exists(saveAs) ? new FileInfo(saveAs).Length + " bytes" : "none"));
+            form.Close();
         }
     }
 }
