@@ -2,10 +2,13 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
+using LANNONOR.ComPort;
 using LANNONOR.Internet;
 using LANNONOR.LOGic;
 using LANNONOR.UtilFunctions.HamFunctions;
+using LANNONORSoundUI;
 using LANNONORWindowsControls;
 using LOGicModel;
 using LOGicModel.HamObjects;
@@ -23,17 +26,17 @@ namespace Example
         {
             if (args.Length == 0)
             {
-                Console.WriteLine("jobs: controls | unzip <archive> <entry> <output> | grid <lat> <lon> | fromgrid <locator>\n" +
+                Console.WriteLine("jobs: controls [wav...] | unzip <archive> <entry> <output> | grid <lat> <lon> | fromgrid <locator>\n" +
                     "  | closest <lat> <lon> <comment> | callsign <text> | iota <file.xml>\n" +
                     "  | eqsl <adif file> <user> <password> [address] | band <data file> <MHz> | mode <data file> <mode>\n" +
-                    "  | prefix <data file> <dxcc prefix> | download [url] [save-as file]");
+                    "  | prefix <data file> <dxcc prefix> | download [url] [save-as file] | ptt <port> <DTR|RTS|NONE> <wav>...");
                 return 1;
             }
             try
             {
                 switch (args[0])
                 {
-                    case "controls": Controls(); break;
+                    case "controls": Controls(args.Skip(1).ToArray()); break;
                     case "unzip": Unzip(args[1], args[2], args[3]); break;
                     case "grid": Console.WriteLine(GridSquares.ToGrid(new LatLon(double.Parse(args[1]), double.Parse(args[2])))); break;
                     case "fromgrid": FromGrid(args[1]); break;
@@ -44,6 +47,7 @@ namespace Example
                     case "band": Band(args[1], double.Parse(args[2])); break;
                     case "mode": Mode(args[1], args[2]); break;
                     case "prefix": Prefix(args[1], args[2]); break;
+                    case "ptt": Ptt(args[1], (SerialLines)Enum.Parse(typeof(SerialLines), args[2], true), args.Skip(3).ToArray()); break;
                     case "download": Download(args.FirstOrDefault(a => a.Contains("://")), args.Skip(1).FirstOrDefault(a => !a.Contains("://"))); break;
                     default: Console.WriteLine("unknown job " + args[0]); return 1;
                 }
@@ -57,11 +61,12 @@ namespace Example
         }
 
         /// <summary>
-        /// One form showing the controls; ValueChanged values are printed.
+        /// One form showing the controls; ValueChanged values and the SoundControls' status are
+        /// printed. The wav files are queued on the sound queue that SoundControls drives.
         /// </summary>
-        static void Controls()
+        static void Controls(string[] wavs)
         {
-            var form = new Form { Text = "Back end controls", ClientSize = new Size(720, 320) };
+            var form = new Form { Text = "Back end controls", ClientSize = new Size(720, 540) };
             var spinner = new TrackBarSpinner { Location = new Point(40, 10) };
             spinner.LabelPercent = true;
             spinner.Minimum = 0;
@@ -70,11 +75,19 @@ namespace Example
             spinner.ValueChanged += (sender, value) => Console.WriteLine("ValueChanged " + value);
             var label = new VerticalLabel { Location = new Point(8, 10), Size = new Size(24, 120), Text = "Vertical" };
             var download = new DownloadControl { Location = new Point(10, 140), ConfigSection = "Example", URL = "http://127.0.0.1:8000/" };
+            var queue = new LANNONOR.LOGic.Sound.PlayQueue();
+            var sound = new SoundControls { Location = new Point(10, 310), configFileName = "SoundControls.config", ConfigSection = "Example" };
+            sound.StatusChanged += status => Console.WriteLine("SoundControls " + status);
             form.Controls.Add(spinner);
             form.Controls.Add(label);
             form.Controls.Add(download);
+            form.Controls.Add(sound);
             download.init();
+            sound.init();
+            sound.SetLANNONORSoundObj(queue);
+            form.Shown += (sender, e) => Array.ForEach(wavs, queue.Add);
             Application.Run(form);
+            queue.Dispose();
         }
 
         static void Unzip(string archive, string entry, string output)
@@ -160,6 +173,31 @@ namespace Example
             else
                 Console.WriteLine(saveAs + ": " + (File.Exists(saveAs) ? new FileInfo(saveAs).Length + " bytes" : "none"));
             form.Close();
+        }
+
+        /// <summary>
+        /// Plays the wav files on a queue that keys PTT on a line of the port, and prints PTT and
+        /// the port's lines, seen through a second hold on the same port, as they change.
+        /// </summary>
+        static void Ptt(string port, SerialLines line, string[] wavs)
+        {
+            var observer = new Pool();
+            observer.Setup(port, 0, 0, "Example", false, false, false, false);
+            var queue = new LANNONOR.LOGic.Sound.PlayQueue();
+            Action<string> print = when => Console.WriteLine(when + ": PTT " + queue.PTT + " on " + queue.pttPort + " " + queue.pttLine +
+                "; " + port + " DTR " + observer.Library.Port.DtrEnable + ", RTS " + observer.Library.Port.RtsEnable);
+            queue.Setup(port, line);
+            var done = new ManualResetEvent(false);
+            queue.OnStartPlaying += () => print("playing");
+            queue.OnStopPlaying += () => print("stopped");
+            queue.OnQueueDone += () => done.Set();
+            print("before");
+            foreach (string wav in wavs)
+                queue.Add(wav);
+            done.WaitOne();
+            queue.Dispose();
+            print("after Dispose");
+            observer.Dispose();
         }
     }
 }
