@@ -32,7 +32,7 @@ namespace UnitTestProject1
         /// </summary>
         StubServer(string pythonArguments)
         {
-            process = Process.Start(new ProcessStartInfo("python3", "-u " + pythonArguments)
+            process = Process.Start(new ProcessStartInfo("/usr/bin/python3", "-u " + pythonArguments)
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true

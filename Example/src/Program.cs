@@ -29,7 +29,8 @@ namespace Example
                 Console.WriteLine("jobs: controls [wav...] | unzip <archive> <entry> <output> | grid <lat> <lon> | fromgrid <locator>\n" +
                     "  | closest <lat> <lon> <comment> | callsign <text> | iota <file.xml>\n" +
                     "  | eqsl <adif file> <user> <password> [address] | band <data file> <MHz> | mode <data file> <mode>\n" +
-                    "  | prefix <data file> <dxcc prefix> | download [url] [save-as file] | ptt <port> <DTR|RTS|NONE> <wav>...");
+                    "  | prefix <data file> <dxcc prefix> | download [url] [save-as file] | ptt <port> <DTR|RTS|NONE> <wav>...\n" +
+                    "  | mail <server:port> <user> <password> <from> <to list> <subject> [attachment]");
                 return 1;
             }
             try
@@ -48,6 +49,7 @@ namespace Example
                     case "mode": Mode(args[1], args[2]); break;
                     case "prefix": Prefix(args[1], args[2]); break;
                     case "ptt": Ptt(args[1], (SerialLines)Enum.Parse(typeof(SerialLines), args[2], true), args.Skip(3).ToArray()); break;
+                    case "mail": Mail(args[1], args[2], args[3], args[4], args[5], args[6], args.Length > 7 ? args[7] : null); break;
                     case "download": Download(args.FirstOrDefault(a => a.Contains("://")), args.Skip(1).FirstOrDefault(a => !a.Contains("://"))); break;
                     default: Console.WriteLine("unknown job " + args[0]); return 1;
                 }
@@ -198,6 +200,24 @@ namespace Example
             queue.Dispose();
             print("after Dispose");
             observer.Dispose();
+        }
+
+        static void Mail(string server, string user, string password, string from, string to, string subject, string attachment)
+        {
+            var mail = new MailKitCOMWrapper.MimeKit();
+            Console.WriteLine("IsValidEmailAddress from: " + mail.IsValidEmailAddress(from) + ", to: " + mail.IsValidEmailAddress(to));
+            mail.AddFromAddress(from);
+            mail.AddToAddress(to);
+            mail.Message.Subject = subject;
+            mail.TextBody = "Sent by the back end's Example.";
+            if (attachment != null)
+                mail.AddAttachment(attachment);
+            mail.Connect(server);
+            bool authenticated = mail.Authenticate(user, password);
+            Console.WriteLine("Authenticate: " + authenticated + (authenticated ? "" : ": " + mail.AuthenticateErrorMessage));
+            bool sent = mail.Send(mail.Message);
+            Console.WriteLine("Send: " + sent + ": " + (sent ? mail.SendResults : mail.SendErrorMessage));
+            mail.Disconnect();
         }
     }
 }
