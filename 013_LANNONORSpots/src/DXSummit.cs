@@ -50,6 +50,21 @@ namespace LANNONOR.Spots
 
     public string URL { get; private set; }
 
+    private string _Host = "new.dxsummit.fi";
+
+    /// <summary>
+    /// The host (and port) the spots are downloaded from.
+    /// </summary>
+    public string Host
+    {
+      get { return _Host; }
+      set
+      {
+        _Host = value;
+        ConstructURL();
+      }
+    }
+
     public int Limit
     {
       get { return _Limit; }
@@ -77,7 +92,7 @@ namespace LANNONOR.Spots
 
     public void ConstructURL()
     {
-      URL = string.Format("http://new.dxsummit.fi/api/v1/spots?content_type=json&limit={0}", _Limit);
+      URL = string.Format("http://{0}/api/v1/spots?content_type=json&limit={1}", _Host, _Limit);
     }
 
     private void TimerCallback(object state)

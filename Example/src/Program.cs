@@ -30,7 +30,7 @@ namespace Example
                     "  | closest <lat> <lon> <comment> | callsign <text> | iota <file.xml>\n" +
                     "  | eqsl <adif file> <user> <password> [address] | band <data file> <MHz> | mode <data file> <mode>\n" +
                     "  | prefix <data file> <dxcc prefix> | download [url] [save-as file] | ptt <port> <DTR|RTS|NONE> <wav>...\n" +
-                    "  | mail <server:port> <user> <password> <from> <to list> <subject> [attachment]");
+                    "  | mail <server:port> <user> <password> <from> <to list> <subject> [attachment] | spots [limit] [host]");
                 return 1;
             }
             try
@@ -50,6 +50,7 @@ namespace Example
                     case "prefix": Prefix(args[1], args[2]); break;
                     case "ptt": Ptt(args[1], (SerialLines)Enum.Parse(typeof(SerialLines), args[2], true), args.Skip(3).ToArray()); break;
                     case "mail": Mail(args[1], args[2], args[3], args[4], args[5], args[6], args.Length > 7 ? args[7] : null); break;
+                    case "spots": Spots(args.Length > 1 ? int.Parse(args[1]) : 25, args.Length > 2 ? args[2] : null); break;
                     case "download": Download(args.FirstOrDefault(a => a.Contains("://")), args.Skip(1).FirstOrDefault(a => !a.Contains("://"))); break;
                     default: Console.WriteLine("unknown job " + args[0]); return 1;
                 }
@@ -218,6 +219,33 @@ namespace Example
             bool sent = mail.Send(mail.Message);
             Console.WriteLine("Send: " + sent + ": " + (sent ? mail.SendResults : mail.SendErrorMessage));
             mail.Disconnect();
+        }
+
+        /// <summary>
+        /// Requests the spots twice, five seconds apart: the second time only new ones come.
+        /// </summary>
+        static void Spots(int limit, string host)
+        {
+            using (var summit = new LANNONOR.Spots.DXSummit { Limit = limit })
+            {
+                if (host != null)
+                    summit.Host = host;
+                for (int i = 0; i < 2; i++)
+                {
+                    if (i > 0)
+                        Thread.Sleep(5000);
+                    LANNONOR.Spots.Spot[] spots = summit.Request();
+                    if (spots == null)
+                    {
+                        Console.WriteLine("failed: " + summit.StatusCode + " " + summit.StatusMessage);
+                        continue;
+                    }
+                    foreach (LANNONOR.Spots.Spot spot in spots)
+                        Console.WriteLine(spot.Call + " " + spot.Freq + " MHz by " + spot.Spot_by + " at " + spot.Spot_datet.ToString("HH:mm") + ": " + spot.Comment +
+                            " | QSL via " + string.Join(", ", spot.QSLVia) + " (source " + spot.QSLSource + ")");
+                    Console.WriteLine(summit.StatusText);
+                }
+            }
         }
     }
 }
