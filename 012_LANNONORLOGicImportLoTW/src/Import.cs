@@ -34,6 +34,11 @@ namespace LANNONOR.LOGic.ImportLoTW
         }
 
         /// <summary>
+        /// address of the LoTW report that GetURL builds its query on
+        /// </summary>
+        public string ReportURL { get; set; } = "https://lotw.arrl.org/lotwuser/lotwreport.adi";
+
+        /// <summary>
         /// filename with full path to the downloaded ADIF file.  File will be overwritten if it exists.
         /// </summary>
         public string DownloadFileName
@@ -248,7 +253,7 @@ namespace LANNONOR.LOGic.ImportLoTW
         {
             // User and password are URL-encoded, but Call is only trimmed. qso_qsl=yes limits the
             // reply to confirmed QSOs; AllQSOs sends "no" to get every QSO.
-            string URL = "https://lotw.arrl.org/lotwuser/lotwreport.adi?login=" + HttpUtility.UrlEncode(User) + "&password=" + HttpUtility.UrlEncode(Pass) +
+            string URL = ReportURL + "?login=" + HttpUtility.UrlEncode(User) + "&password=" + HttpUtility.UrlEncode(Pass) +
                 "&qso_query=1&qso_withown=yes&qso_qsl=" + (AllQSOs ? "no" : "yes") +
                 "&qso_qsldetail=yes" +
                 "&qso_owncall=" + (Call ?? "").Trim();

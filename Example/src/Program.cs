@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using LANNONOR.ComPort;
@@ -30,7 +31,8 @@ namespace Example
                     "  | closest <lat> <lon> <comment> | callsign <text> | iota <file.xml>\n" +
                     "  | eqsl <adif file> <user> <password> [address] | band <data file> <MHz> | mode <data file> <mode>\n" +
                     "  | prefix <data file> <dxcc prefix> | download [url] [save-as file] | ptt <port> <DTR|RTS|NONE> <wav>...\n" +
-                    "  | mail <server:port> <user> <password> <from> <to list> <subject> [attachment] | spots [limit] [host]");
+                    "  | mail <server:port> <user> <password> <from> <to list> <subject> [attachment] | spots [limit] [host]\n" +
+                    "  | lotw <user> <password> [own call] [since yyyy-mm-dd] [all] [save-as file.adi] [address]");
                 return 1;
             }
             try
@@ -51,6 +53,7 @@ namespace Example
                     case "ptt": Ptt(args[1], (SerialLines)Enum.Parse(typeof(SerialLines), args[2], true), args.Skip(3).ToArray()); break;
                     case "mail": Mail(args[1], args[2], args[3], args[4], args[5], args[6], args.Length > 7 ? args[7] : null); break;
                     case "spots": Spots(args.Length > 1 ? int.Parse(args[1]) : 25, args.Length > 2 ? args[2] : null); break;
+                    case "lotw": LoTW(args[1], args[2], args.Skip(3).ToArray()); break;
                     case "download": Download(args.FirstOrDefault(a => a.Contains("://")), args.Skip(1).FirstOrDefault(a => !a.Contains("://"))); break;
                     default: Console.WriteLine("unknown job " + args[0]); return 1;
                 }
@@ -246,6 +249,31 @@ namespace Example
                     Console.WriteLine(summit.StatusText);
                 }
             }
+        }
+
+        /// <summary>
+        /// The optional arguments are told apart by their form: a date, "all", a file name ending
+        /// in .adi, an address with "://"; anything else is the own call.
+        /// </summary>
+        static void LoTW(string user, string password, string[] options)
+        {
+            string date = options.FirstOrDefault(o => Regex.IsMatch(o, @"^\d{4}-\d{2}-\d{2}$"));
+            string file = options.FirstOrDefault(o => o.EndsWith(".adi") && !o.Contains("://"));
+            string address = options.FirstOrDefault(o => o.Contains("://"));
+            string call = options.Except(new[] { date, file, address, "all" }).FirstOrDefault();
+            bool all = options.Contains("all");
+            DateTime? since = date == null ? (DateTime?)null : DateTime.Parse(date);
+
+            var import = new LANNONOR.LOGic.ImportLoTW.Import(file ?? "");
+            if (address != null)
+                import.ReportURL = address;
+            string adif = file == null ? import.Download(user, password, call, since, all) : import.DownloadToFile(user, password, call, since, all);
+            Console.WriteLine("URL: " + import.URL);
+            if (file != null && File.Exists(file))
+                Console.WriteLine(file + ": " + new FileInfo(file).Length + " bytes");
+            Console.WriteLine(adif ?? "(no ADIF)");
+            Console.WriteLine("ErrorMessage: " + import.ErrorMessage);
+            Console.WriteLine("ErrorResponse: " + import.ErrorResponse);
         }
     }
 }
