@@ -108,7 +108,7 @@ namespace LANNONOR.UtilFunctions.HamFunctions
 
             // Shifts back so field 'A' starts at 180 W; 180 itself is wrapped to -180.
             Tempdegx1 = Temp3 >= 180.0 ? Temp3 - 180.0 : Temp3 + 180.0;
-            Tempdegx1 = Tempdegx1 > 180 ? Tempdegx1 - 360 : Tempdegx1;
+            Tempdegx1 = Tempdegx1 >= 180 ? Tempdegx1 - 360 : Tempdegx1;
 
             // Adds half a subsquare width (1/24 degree) so the point lands at the subsquare
             // centre.

@@ -1100,6 +1100,9 @@ namespace LANNONOR.Internet
             int bytesSinceRecalc = 0;
 
             var bytes = new byte[4096];
+            // One decoder for the whole stream, so a character split across two blocks is kept.
+            var decoder = enc.GetDecoder();
+            var chars = new char[enc.GetMaxCharCount(DOWNLOADBLOCKSIZE)];
             BinaryReader binaryReader = isHttp ? new BinaryReader(httpWebResponse.GetResponseStream()) : null;
             stopwatch.Start();
             while (true)
@@ -1137,7 +1140,7 @@ namespace LANNONOR.Internet
                 }
                 else
                 {
-                    sb.Append(enc.GetString(bytes, 0, bytesRead));
+                    sb.Append(chars, 0, decoder.GetChars(bytes, 0, bytesRead, chars, 0));
                 }
 
                 blocksSinceRecalc += 1;

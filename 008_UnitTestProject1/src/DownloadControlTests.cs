@@ -15,9 +15,10 @@ namespace UnitTestProject1
             string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Directory.CreateDirectory(folder);
             var random = new Random(1);
-            var data = new byte[100000];
-            for (int i = 0; i < data.Length; i++)
-                data[i] = (byte)random.Next(32, 127);
+            var text = new char[50000];
+            for (int i = 0; i < text.Length; i++)
+                text[i] = random.Next(4) == 0 ? '€' : (char)random.Next(32, 127);
+            byte[] data = System.Text.Encoding.UTF8.GetBytes(text);
             File.WriteAllBytes(Path.Combine(folder, "data.bin"), data);
             string config = Path.Combine(folder, "URLs.config");
             string saved = Path.Combine(folder, "saved.bin");
@@ -32,7 +33,7 @@ namespace UnitTestProject1
                 first.URL = server.Address + "data.bin";
                 first.DownloadWait();
                 Assert.AreEqual("Successfully downloaded", first.Controls["lblStatus"].Text);
-                Assert.AreEqual(System.Text.Encoding.ASCII.GetString(data), first.Results);
+                Assert.AreEqual(new string(text), first.Results);
                 first.dispose();
 
                 var second = new DownloadControl { ConfigFileName = config, ConfigSection = "Test", SaveAsFilename = saved };

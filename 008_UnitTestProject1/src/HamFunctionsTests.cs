@@ -21,6 +21,7 @@ namespace UnitTestProject1
             Assert.AreEqual("JO62LL", GridSquares.ToGrid(centre));
             Assert.AreEqual(GridSquares.FromGrid("JO62QM").Lat, GridSquares.FromGrid("JO62QM55").Lat, 1e-9);
             Assert.IsNull(GridSquares.FromGrid("JO6"));
+            Assert.AreEqual(-179.9583, GridSquares.FromGrid("AA00aa").Lon, 1e-3);
         }
 
         [TestMethod]

@@ -27,12 +27,12 @@ namespace HamBands
     }
 
     /// <summary>
-    /// The part of QSL information after its VIA word; without one, after its QSL word and any
+    /// The part of QSL information after its VIA word, or without one after its QSL word, and any
     /// ":" or "-"; without either, the text itself.
     /// </summary>
     public static string FindVia(string text)
     {
-      Match via = Regex.Match(text, @"\bVIA\b", RegexOptions.IgnoreCase);
+      Match via = Regex.Match(text, @"\bVIA\b\s*[:-]?", RegexOptions.IgnoreCase);
       if (!via.Success)
         via = Regex.Match(text, @"\bQSL\b\s*[:-]?", RegexOptions.IgnoreCase);
 
@@ -41,14 +41,15 @@ namespace HamBands
 
     /// <summary>
     /// The call sign the QSL goes via: the first word of text, when it is a call sign (so not
-    /// LOTW, BURO or DIRECT), else null.
+    /// LOTW, BURO or DIRECT), else null; null too when text holds only separators.
     /// </summary>
     public static string GetViaFromQSLInfo(string text)
     {
-      if (string.IsNullOrWhiteSpace(text))
+      string[] words = text?.Split(new[] { ' ', ',', ';' }, StringSplitOptions.RemoveEmptyEntries);
+      if (words == null || words.Length == 0)
         return null;
 
-      string word = text.Trim().Split(new[] { ' ', ',', ';' }, StringSplitOptions.RemoveEmptyEntries)[0].TrimEnd('.', ':', ')').ToUpper();
+      string word = words[0].TrimEnd('.', ':', ')').ToUpper();
       return word.IsCallsign() ? word : null;
     }
   }
