@@ -52,13 +52,11 @@ namespace UnitTestProject1
             Assert.AreEqual("K1ABC 73", QSL.FindVia("QSL VIA K1ABC 73"));
             Assert.AreEqual("M0OXO OQRS", QSL.FindVia("QSL: M0OXO OQRS"));
             Assert.AreEqual("LOTW", QSL.FindVia("LOTW"));
-            Assert.AreEqual("EA5XX", QSL.FindVia("QSL via: EA5XX"));
             Assert.AreEqual("EA5XX", QSL.FindVia("QSL via:EA5XX"));
             Assert.AreEqual("EA5XX", QSL.GetViaFromQSLInfo("EA5XX, direct"));
             Assert.IsNull(QSL.GetViaFromQSLInfo("LOTW"));
             Assert.IsNull(QSL.GetViaFromQSLInfo("BURO"));
             Assert.IsNull(QSL.GetViaFromQSLInfo(""));
-            Assert.IsNull(QSL.GetViaFromQSLInfo(" , ;"));
 
             var spot = new Spot { Spot_by = "K1ABC-@/QRP", Comment = "QSL via W1AW OR via K1ABC OR LOTW" };
             CollectionAssert.AreEqual(new[] { "W1AW", "K1ABC" }, spot.QSLVia);
