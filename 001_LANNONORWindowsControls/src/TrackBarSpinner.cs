@@ -141,8 +141,9 @@ namespace LANNONORWindowsControls
         private void TrackBar1_Scroll(object sender, EventArgs e)
         {
             // Scroll comes from user interaction with the trackbar. Writing the spinner then
-            // triggers the handler below, which sets the trackbar to the same value.
-            NumericUpDown1.Value = new decimal(TrackBar1.Value);
+            // triggers the handler below, which sets the trackbar to the same value. A rounded
+            // trackbar end can lie outside a fractional range, so the value is kept inside it.
+            NumericUpDown1.Value = Math.Min(Math.Max(new decimal(TrackBar1.Value), NumericUpDown1.Minimum), NumericUpDown1.Maximum);
         }
 
         /// <summary>

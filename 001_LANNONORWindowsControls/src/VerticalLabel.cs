@@ -89,6 +89,9 @@ namespace LANNONORWindowsControls
             e.Graphics.RotateTransform(270f);
 
             e.Graphics.DrawString(labelText, Font, drawBrush, 0f, 0f);
+            transparentPen.Dispose();
+            transparent.Dispose();
+            drawBrush.Dispose();
         }
 
         private void VTextBox_Resize(object sender, EventArgs e)

@@ -24,11 +24,18 @@ namespace UnitTestProject1
             Assert.AreEqual(43, trackBar.Value);
 
             trackBar.Value = 20;
-            typeof(TrackBar).GetMethod("OnScroll", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(trackBar, new object[] { EventArgs.Empty });
+            MethodInfo onScroll = typeof(TrackBar).GetMethod("OnScroll", BindingFlags.NonPublic | BindingFlags.Instance);
+            onScroll.Invoke(trackBar, new object[] { EventArgs.Empty });
             Assert.AreEqual(20m, spinner.Value);
 
             CollectionAssert.AreEqual(new[] { 42.6m, 20m }, values);
             CollectionAssert.AreEquivalent(new[] { "0%", "100%" }, spinner.Controls.OfType<Label>().Select(l => l.Text).ToArray());
+
+            spinner.Minimum = 2.5m;
+            spinner.Maximum = 3.5m;
+            trackBar.Value = trackBar.Minimum;
+            onScroll.Invoke(trackBar, new object[] { EventArgs.Empty });
+            Assert.AreEqual(2.5m, spinner.Value, "the trackbar's rounded end stays inside the spinner's range");
         }
 
         [TestMethod]
