@@ -38,8 +38,8 @@ namespace LANNONOR.UtilFunctions.HamFunctions
                 return false;
             }
 
-            /* this should find any illegal CHARS */
-            if (UtilFunctions.ChrTran(call, "ABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789/-", "") != "")
+            /* this should find any illegal CHARS; lower-case letters count as upper-case */
+            if (UtilFunctions.ChrTran(call.ToUpper(), "ABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789/-", "") != "")
             {
                 return false;
             }

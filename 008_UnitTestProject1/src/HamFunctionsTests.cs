@@ -51,8 +51,8 @@ namespace UnitTestProject1
         public void IsCallsignRejectsWhatIsNotACall()
         {
             Assert.IsTrue(HamFunctions.IsCallsign(" K1ABC "));
-            Assert.IsTrue(HamFunctions.IsCallsign("VK9/G3ABC"));
-            foreach (string call in new[] { "", "K1", "KABC", "1234", "k1abc", "K1 ABC", "K1ABC!" })
+            Assert.IsTrue(HamFunctions.IsCallsign("vk9/G3abc"));
+            foreach (string call in new[] { "", "K1", "KABC", "1234", "K1 ABC", "K1ABC!" })
                 Assert.IsFalse(HamFunctions.IsCallsign(call), call);
         }
 
