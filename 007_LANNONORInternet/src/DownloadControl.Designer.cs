@@ -943,6 +943,7 @@ namespace LANNONOR.Internet
 
         private void DownloadComplete(bool cancelled)
         {
+            this.StatusTimer.Enabled = false;
             this.txtURL.Enabled = true;
             this.btnDownload.Enabled = true;
             this.btnCancel.Enabled = false;
@@ -1002,6 +1003,7 @@ namespace LANNONOR.Internet
         {
             if (Operators.CompareString(this.txtURL.Text, "", false) != 0 && (this.txtURL.Text.Trim().StartsWith("http://") || this.txtURL.Text.Trim().StartsWith("https://") || this.txtURL.Text.Trim().StartsWith("ftp://")))
             {
+                this.txtURL.Text = this.txtURL.Text.Trim();
                 this.txtURL.Enabled = false;
                 this.btnDownload.Enabled = false;
                 this.btnCancel.Enabled = true;
@@ -1011,7 +1013,8 @@ namespace LANNONOR.Internet
                 this.lblStatus.Text = "";
                 this.ProgressBar1.Visible = true;
                 this.StatusTimer.Enabled = true;
-                this.BackgroundWorker1.RunWorkerAsync();
+                // The worker gets the URL as its argument and touches no control on its own thread.
+                this.BackgroundWorker1.RunWorkerAsync(this.txtURL.Text);
                 return;
             }
             MessageBox.Show("Please insert valid URL for download", "Warning", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -1031,28 +1034,28 @@ namespace LANNONOR.Internet
         {
             HttpWebResponse httpWebResponse = null;
             FtpWebResponse ftpWebResponse = null;
-            txtURL.Text = txtURL.Text.Trim();
-            bool isHttp = this.txtURL.Text.ToUpper().StartsWith("HTTP:") || this.txtURL.Text.ToUpper().StartsWith("HTTPS:");
+            string url = (string)e.Argument;
+            bool isHttp = url.ToUpper().StartsWith("HTTP:") || url.ToUpper().StartsWith("HTTPS:");
 
             try
             {
                 if (isHttp)
                 {
                     ServicePointManager.ServerCertificateValidationCallback = new System.Net.Security.RemoteCertificateValidationCallback(AcceptAllCertifications);
-                    if (txtURL.Text.ToUpper().StartsWith("HTTPS:"))
+                    if (url.ToUpper().StartsWith("HTTPS:"))
                     {
                         ServicePointManager.Expect100Continue = true;
                         ServicePointManager.DefaultConnectionLimit = 9999;
                         ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
                     }
 
-                    HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(txtURL.Text);
+                    HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(url);
                     httpWebRequest.Timeout = TIMEOUT_MS;
                     httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
                 }
                 else
                 {
-                    FtpWebRequest ftpWebRequest = (FtpWebRequest)WebRequest.Create(txtURL.Text);
+                    FtpWebRequest ftpWebRequest = (FtpWebRequest)WebRequest.Create(url);
                     ftpWebRequest.Timeout = TIMEOUT_MS;
                     ftpWebResponse = (FtpWebResponse)ftpWebRequest.GetResponse();
                 }
@@ -1104,55 +1107,65 @@ namespace LANNONOR.Internet
             var decoder = enc.GetDecoder();
             var chars = new char[enc.GetMaxCharCount(DOWNLOADBLOCKSIZE)];
             BinaryReader binaryReader = isHttp ? new BinaryReader(httpWebResponse.GetResponseStream()) : null;
+            bool failed = false;
             stopwatch.Start();
-            while (true)
+            try
             {
-                if (this.BackgroundWorker1.CancellationPending)
+                while (true)
                 {
-                    break;
-                }
-                int bytesRead;
-                if (isHttp)
-                {
-                    bytesRead = binaryReader.Read(bytes, 0, DOWNLOADBLOCKSIZE);
-                }
-                else
-                {
-                    bytesRead = ftpWebResponse.GetResponseStream().Read(bytes, 0, DOWNLOADBLOCKSIZE);
-                }
-                nTotalRead += bytesRead;
-                bytesSinceRecalc += bytesRead;
-                if (length > -1L)
-                {
-                    percent = (double)nTotalRead / length * 100.0;
-                }
-                else
-                {
-                    percent = -1.0;
-                }
-                if (bytesRead <= 0)
-                {
-                    break;
-                }
-                if (!(string.IsNullOrEmpty(this.SaveAsFilename)))
-                {
-                    fileStream.Write(bytes, 0, bytesRead);
-                }
-                else
-                {
-                    sb.Append(chars, 0, decoder.GetChars(bytes, 0, bytesRead, chars, 0));
-                }
+                    if (this.BackgroundWorker1.CancellationPending)
+                    {
+                        break;
+                    }
+                    int bytesRead;
+                    if (isHttp)
+                    {
+                        bytesRead = binaryReader.Read(bytes, 0, DOWNLOADBLOCKSIZE);
+                    }
+                    else
+                    {
+                        bytesRead = ftpWebResponse.GetResponseStream().Read(bytes, 0, DOWNLOADBLOCKSIZE);
+                    }
+                    nTotalRead += bytesRead;
+                    bytesSinceRecalc += bytesRead;
+                    if (length > -1L)
+                    {
+                        percent = (double)nTotalRead / length * 100.0;
+                    }
+                    else
+                    {
+                        percent = -1.0;
+                    }
+                    if (bytesRead <= 0)
+                    {
+                        break;
+                    }
+                    if (!(string.IsNullOrEmpty(this.SaveAsFilename)))
+                    {
+                        fileStream.Write(bytes, 0, bytesRead);
+                    }
+                    else
+                    {
+                        sb.Append(chars, 0, decoder.GetChars(bytes, 0, bytesRead, chars, 0));
+                    }
 
-                blocksSinceRecalc += 1;
-                if (blocksSinceRecalc >= RECALCULATEPROGRESSEVERY) // recalculate every ### blocks
-                {
-                    stopwatch.Stop();
-                    currentspeed = bytesSinceRecalc / (stopwatch.ElapsedMilliseconds / 1000.0);
-                    blocksSinceRecalc = 0;
-                    bytesSinceRecalc = 0;
-                    stopwatch.Reset();
-                    stopwatch.Start();
+                    blocksSinceRecalc += 1;
+                    if (blocksSinceRecalc >= RECALCULATEPROGRESSEVERY) // recalculate every ### blocks
+                    {
+                        stopwatch.Stop();
+                        currentspeed = bytesSinceRecalc / (stopwatch.ElapsedMilliseconds / 1000.0);
+                        blocksSinceRecalc = 0;
+                        bytesSinceRecalc = 0;
+                        stopwatch.Reset();
+                        stopwatch.Start();
+                    }
                 }
+            }
+            catch (Exception)
+            {
+                // A read or write that fails ends the download as a cancel does: the streams are
+                // closed below and a partial file is deleted.
+                failed = true;
             }
 
             totalStopwatch.Stop();
@@ -1175,7 +1188,7 @@ namespace LANNONOR.Internet
                 fileStream.Close();
                 fileStream.Dispose();
             }
-            if (BackgroundWorker1.CancellationPending)
+            if (BackgroundWorker1.CancellationPending || failed)
             {
                 if (!(string.IsNullOrEmpty(this.SaveAsFilename)))
                 {

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Windows.Forms;
 using LANNONOR.Internet;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
@@ -30,8 +32,11 @@ namespace UnitTestProject1
                 form.Controls.Add(first);
                 form.Show();
                 first.init();
-                first.URL = server.Address + "data.bin";
+                first.URL = server.Address + "data.bin ";
+                // Controls touched from the download's own thread throw with this on.
+                Control.CheckForIllegalCrossThreadCalls = true;
                 first.DownloadWait();
+                Control.CheckForIllegalCrossThreadCalls = false;
                 Assert.AreEqual("Successfully downloaded", first.Controls["lblStatus"].Text);
                 Assert.AreEqual(new string(text), first.Results);
                 first.dispose();
@@ -43,6 +48,24 @@ namespace UnitTestProject1
                 StringAssert.StartsWith(second.Controls["lblStatus"].Text, "Last downloaded");
                 second.DownloadWait();
                 CollectionAssert.AreEqual(data, File.ReadAllBytes(saved));
+
+                // A connection reset halfway through the body ends the download as canceled.
+                var listener = new TcpListener(IPAddress.Loopback, 0);
+                listener.Start();
+                listener.BeginAcceptSocket(result =>
+                {
+                    Socket socket = listener.EndAcceptSocket(result);
+                    socket.Receive(new byte[4096]);
+                    socket.Send(System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 100000\r\n\r\n" + new string('x', 10000)));
+                    socket.LingerState = new LingerOption(true, 0);
+                    socket.Close();
+                }, null);
+                second.URL = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
+                second.DownloadWait();
+                listener.Stop();
+                Assert.AreEqual("Canceled", second.Controls["lblStatus"].Text);
+                Assert.IsTrue(second.Controls["btnDownload"].Enabled);
+                Assert.IsFalse(File.Exists(saved));
             }
             Directory.Delete(folder, true);
         }
