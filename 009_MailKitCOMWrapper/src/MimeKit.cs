@@ -265,6 +265,7 @@ namespace MailKitCOMWrapper
             // The integer is cast straight to the MailKit enum so COM callers can pass plain
             // numbers.
             SmtpClient.Connect(Server, Port, (SecureSocketOptions)SecureSocketOption);
+            SecureSocketOptions = (SecureSocketOptions)SecureSocketOption;
         }
 
         public string SendErrorMessage { get; private set; }
@@ -350,10 +351,12 @@ namespace MailKitCOMWrapper
         /// </summary>
         public void _dispose()
         {
-            // The order is disconnect, then dispose the client, then the message.
+            // The order is disconnect, then dispose the client, then the message. Once done, the
+            // finalizer has nothing left to clean up.
             Disconnect();
             SmtpClient.Dispose();
             Message.Dispose();
+            GC.SuppressFinalize(this);
         }
 
         /// <summary>
@@ -401,11 +404,19 @@ namespace MailKitCOMWrapper
             _dispose();
         }
         /// <summary>
-        /// The finalizer runs the same cleanup as Dispose.
+        /// The finalizer runs the same cleanup as Dispose when neither Dispose nor _dispose was
+        /// called. The client's connection may be finalized already by then, and an exception on
+        /// the finalizer thread would end the process, so a failing cleanup is given up.
         /// </summary>
         ~MimeKit()
         {
-            _dispose();
+            try
+            {
+                _dispose();
+            }
+            catch (Exception)
+            {
+            }
         }
     }
 }
