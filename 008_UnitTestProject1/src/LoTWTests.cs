@@ -21,7 +21,10 @@ namespace UnitTestProject1
             using (var server = StubServer.Stub("lotw_server.py", "--qsos \"" + qsos + "\" --user K1ABC --password secret"))
             {
                 report = server.Address + "lotwuser/lotwreport.adi";
-                var import = new Import(saved) { ReportURL = report };
+                var import = new Import(saved) { ReportURL = server.Address + "missing" };
+                Assert.IsNull(import.Download("K1ABC", "secret"));
+                StringAssert.Contains(import.ErrorResponse, "404");
+                import.ReportURL = report;
                 string adif = import.Download("K1ABC", "secret", null, new DateTime(2024, 1, 1));
                 Assert.IsNull(import.ErrorMessage);
                 StringAssert.Contains(adif, "<CALL:5>DL1XY");

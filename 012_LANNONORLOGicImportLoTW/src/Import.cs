@@ -93,6 +93,8 @@ namespace LANNONOR.LOGic.ImportLoTW
             request.Proxy = null;
             Stream? stream = null;
             HttpWebResponse? response = null;
+            // Cleared first, so an earlier failed request does not fail this one.
+            ErrorResponse = null;
             try
             {
                 response = (HttpWebResponse)request.GetResponse();
@@ -104,8 +106,8 @@ namespace LANNONOR.LOGic.ImportLoTW
                 // error text can be shown instead of the generic exception message.
                 if (GetWEx.Response != null)
                 {
-                    StreamReader? stRdr = new StreamReader(GetWEx.Response.GetResponseStream());
-                    ErrorResponse = stRdr.ReadToEnd();
+                    using (StreamReader? stRdr = new StreamReader(GetWEx.Response.GetResponseStream()))
+                        ErrorResponse = stRdr.ReadToEnd();
                 }
                 else
                 {
@@ -163,6 +165,8 @@ namespace LANNONOR.LOGic.ImportLoTW
             request.Proxy = null;
             Stream? stream = null;
             HttpWebResponse? response = null;
+            // Cleared first, so an earlier failed request does not fail this one.
+            ErrorResponse = null;
 
             try
             {
@@ -173,8 +177,8 @@ namespace LANNONOR.LOGic.ImportLoTW
             {
                 if (GetWEx.Response != null)
                 {
-                    StreamReader? stRdr = new StreamReader(GetWEx.Response.GetResponseStream());
-                    ErrorResponse = stRdr.ReadToEnd();
+                    using (StreamReader? stRdr = new StreamReader(GetWEx.Response.GetResponseStream()))
+                        ErrorResponse = stRdr.ReadToEnd();
                 }
                 else
                 {
