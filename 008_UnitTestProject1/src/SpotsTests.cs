@@ -35,6 +35,10 @@ namespace UnitTestProject1
                     Assert.AreEqual("ZL9X", spots.Single().Call);
                     CollectionAssert.AreEqual(new[] { "M0OXO" }, spots[0].QSLVia);
                     StringAssert.StartsWith(summit.StatusText, "1 spot at ");
+
+                    File.AppendAllText(data, SpotLine(5, "K1BAD", 3505, "late", ""));
+                    spots = summit.Request();
+                    Assert.AreEqual(default(System.DateTime), spots.Single().Spot_datet, "a time that does not parse");
                 }
                 Assert.IsNull(summit.Request());
                 Assert.AreEqual("", summit.StatusCode);

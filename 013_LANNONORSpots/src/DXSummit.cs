@@ -111,6 +111,9 @@ namespace LANNONOR.Spots
     public Spot[] Request()
     {
       List<DXSummitRow> rows;
+      // Cleared first, so a success does not report an earlier failure.
+      StatusCode = null;
+      StatusMessage = null;
 
       try
       {

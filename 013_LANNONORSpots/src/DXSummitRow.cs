@@ -30,8 +30,13 @@ namespace LANNONOR.Spots
     public DateTime Spot_datet
     {
       // Parsed on every read using current culture rules. A null or unrecognized time string
-      // throws.
-      get { return DateTime.Parse(time); }
+      // gives DateTime.MinValue, so the row still makes a spot.
+      get
+      {
+        DateTime datet;
+        DateTime.TryParse(time, out datet);
+        return datet;
+      }
     }
   }
 }
