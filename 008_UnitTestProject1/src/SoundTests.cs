@@ -153,6 +153,16 @@ namespace UnitTestProject1
                 Assert.AreEqual(40, queue.Volume);
                 Assert.AreEqual(secondDevice, queue.Device);
                 Assert.IsFalse(queue.Mute);
+
+                sound.SetLANNONORSoundObj(null);
+                statuses.Clear();
+                sound.StatusChanged += status => statuses.Add(status);
+                bool queueDone = false;
+                queue.OnQueueDone += () => queueDone = true;
+                queue.Add(wav);
+                PumpUntil(() => queueDone);
+                Application.DoEvents();
+                Assert.AreEqual(0, statuses.Count, "a queue taken away no longer reaches the control");
                 form.Close();
             }
             File.Delete(config);

@@ -638,6 +638,13 @@ namespace LANNONORSoundUI {
 		}
 
 		public void SetLANNONORSoundObj(object value) {
+			// The previous queue's events are detached first, also when no queue follows it.
+			if ((_LANNONORSoundObj != null)) {
+				_LANNONORSoundObj.OnQueueStart -= oev.OnQueueStart;
+				_LANNONORSoundObj.OnQueueDone -= oev.OnQueueDone;
+				_LANNONORSoundObj.OnStartPlaying -= oev.OnStartPlaying;
+				_LANNONORSoundObj.OnStopPlaying -= oev.OnStopPlaying;
+			}
 			if ((value == null)) {
 				_LANNONORSoundObj = null;
 				return;
@@ -645,12 +652,6 @@ namespace LANNONORSoundUI {
 			// This runs while _LANNONORSoundObj still holds the previous queue, so the mute handler
 			// unmutes that queue. The new queue is unmuted explicitly below.
 			chkMute.Checked = false;
-			if ((_LANNONORSoundObj != null)) {
-				_LANNONORSoundObj.OnQueueStart -= oev.OnQueueStart;
-				_LANNONORSoundObj.OnQueueDone -= oev.OnQueueDone;
-				_LANNONORSoundObj.OnStartPlaying -= oev.OnStartPlaying;
-				_LANNONORSoundObj.OnStopPlaying -= oev.OnStopPlaying;
-			}
 			_LANNONORSoundObj = (LANNONOR.Sound.PlayQueue)value;
 			// The device is opened through the combo's SelectedIndexChanged before mute, volume
 			// and pan are pushed, so those settings apply to the opened device.
@@ -899,11 +900,12 @@ namespace LANNONORSoundUI {
 
 			IntPtr result = Win32.RegisterDeviceNotification(this.Handle, buffer, DEVICE_NOTIFY_WINDOW_HANDLE);
 
-			int RR = result.ToInt32();
 			// A zero handle means registration failed. The Win32 error code is shown to the user.
-			if (RR == IntPtr.Zero.ToInt32()) {
+			if (result == IntPtr.Zero) {
 				MessageBox.Show("SounControls RegisterDeviceNotification Error: " + Win32.GetLastError().ToString());
 			}
+			// The call keeps no hold on the filter, so its buffer is freed here.
+			Marshal.FreeHGlobal(buffer);
 
 			return result;
 		}
