@@ -62,9 +62,12 @@ namespace LANNONOR.LOGic.UploadeQSL
 			string userAgent = "LOGic/LANNONOR .Net Library";
 			HttpWebResponse webResponse = FormUpload.MultipartFormDataPost(uri, userAgent, post_parameters);
 
-			// Whole page is read before parsing; the response is closed once it has been read.
-			string html = new StreamReader(webResponse.GetResponseStream()).ReadToEnd();
-			webResponse.Close();
+			// Whole page is read before parsing; the response is closed once it has been read, or
+			// when reading it fails.
+			string html;
+			using (webResponse)
+			using (StreamReader reader = new StreamReader(webResponse.GetResponseStream()))
+				html = reader.ReadToEnd();
 
 			// Scan page returned for errors
 			StringParser SP = new StringParser(html);

@@ -100,7 +100,7 @@ namespace UnitTestProject1
             Assert.IsTrue(new ModeComparable("CWR").Equals((ModeComparable)"CW"));
             Assert.AreEqual(new ModeComparable("RTTYU").GetHashCode(), new ModeComparable("RTTY").GetHashCode());
             Assert.IsTrue((ModeComparable)"USB" != "CW");
-            Assert.AreEqual(1, new ModeComparable(null).CompareTo("CW"));
+            Assert.AreEqual(-1, new ModeComparable(null).CompareTo("CW"));
 
             var sorted = new List<ModeComparable> { "USB", "CWR", "AM", "LSB", "CW" };
             sorted.Sort();

@@ -149,10 +149,11 @@ namespace LOGicModel.HamObjects
         public int CompareTo(ModeComparable other)
         {
             // These operands are structs, so this compares through the implicit string conversion,
-            // and a null mode text equals null here.
+            // and a null mode text equals null here. A null mode text sorts first, and two of them
+            // are equal.
             if ((this == null) || (other == null))
             {
-                return 1;
+                return string.Compare(_ModeComparable, other._ModeComparable);
             }
 
             if (this.BaseMode == other.BaseMode)
