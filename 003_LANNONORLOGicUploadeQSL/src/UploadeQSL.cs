@@ -42,6 +42,9 @@ namespace LANNONOR.LOGic.UploadeQSL
 
 		public string Send(string ADIFFile, string User, string Password)
 		{
+			// Cleared first, so a failed upload does not report the result of an earlier one.
+			_Result = null;
+			_RecordsAdded = 0;
 			Dictionary<string, object> post_parameters = new Dictionary<string, object>();
 			post_parameters.Add("EQSL_USER", User);
 			post_parameters.Add("EQSL_PSWD", Password);

@@ -35,10 +35,10 @@ namespace UnitTestProject1
                 Assert.AreEqual("Duplicate of a QSO already uploaded", duplicate.Message);
                 Assert.AreEqual(3, again.Warnings.Count);
 
-                var wrong = new UploadeQSL { URL = first.URL };
-                wrong.Send(adif, "K1ABC", "wrong");
-                Assert.IsNull(wrong.Result);
-                StringAssert.Contains(wrong.Warnings.Cast<WarningRec>().Single().Message, "No match on EQSL_USER/EQSL_PSWD");
+                first.Send(adif, "K1ABC", "wrong");
+                Assert.IsNull(first.Result);
+                Assert.AreEqual(0, first.RecordsAdded);
+                StringAssert.Contains(first.Warnings.Cast<WarningRec>().Last().Message, "No match on EQSL_USER/EQSL_PSWD");
             }
             File.Delete(adif);
         }
