@@ -66,7 +66,7 @@ namespace LANNONORWindowsControls
                 // trackbar minimum of 2, and 3.5 becomes 4.
                 TrackBar1.Minimum = Conversions.ToInteger(value);
                 // With LabelPercent true, a minimum of 0 shows as "0%".
-                lblMin.Text = Conversions.ToString(Conversions.ToString(value) + Interaction.IIf(_LabelPercent, "%", ""));
+                lblMin.Text = Conversions.ToString(value) + (_LabelPercent ? "%" : "");
                 // Re-applies the spinner's increment so the trackbar's SmallChange is rewritten
                 // from it.
                 Increment = Increment;
@@ -84,7 +84,7 @@ namespace LANNONORWindowsControls
             {
                 NumericUpDown1.Maximum = value;
                 TrackBar1.Maximum = Conversions.ToInteger(value);
-                lblMax.Text = Conversions.ToString(Conversions.ToString(value) + Interaction.IIf(_LabelPercent, "%", ""));
+                lblMax.Text = Conversions.ToString(value) + (_LabelPercent ? "%" : "");
                 Increment = Increment;
             }
         }
@@ -135,7 +135,7 @@ namespace LANNONORWindowsControls
         }
 
         // =========================================================
-        // Contrler Events
+        // Control events
         // =========================================================
 
         private void TrackBar1_Scroll(object sender, EventArgs e)
@@ -143,7 +143,7 @@ namespace LANNONORWindowsControls
             // Scroll comes from user interaction with the trackbar. Writing the spinner then
             // triggers the handler below, which sets the trackbar to the same value. A rounded
             // trackbar end can lie outside a fractional range, so the value is kept inside it.
-            NumericUpDown1.Value = Math.Min(Math.Max(new decimal(TrackBar1.Value), NumericUpDown1.Minimum), NumericUpDown1.Maximum);
+            NumericUpDown1.Value = Math.Min(Math.Max(TrackBar1.Value, NumericUpDown1.Minimum), NumericUpDown1.Maximum);
         }
 
         /// <summary>
@@ -154,7 +154,7 @@ namespace LANNONORWindowsControls
         private void NumericUpDown1_ValueChanged(object sender, EventArgs e)
         {
             TrackBar1.Value = Conversions.ToInteger(NumericUpDown1.Value);
-            if (ValueChangedEvent is object)
+            if (ValueChangedEvent is not null)
                 ValueChangedEvent(this, NumericUpDown1.Value);
         }
 
@@ -229,7 +229,7 @@ namespace LANNONORWindowsControls
             // 
             // NumericUpDown1
             // 
-            NumericUpDown1.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Right);
+            NumericUpDown1.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             NumericUpDown1.Location = new System.Drawing.Point(217, 11);
             NumericUpDown1.Margin = new Padding(0);
             NumericUpDown1.Name = "NumericUpDown1";
@@ -238,7 +238,7 @@ namespace LANNONORWindowsControls
             // 
             // TrackBar1
             // 
-            TrackBar1.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right);
+            TrackBar1.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             TrackBar1.AutoSize = false;
             TrackBar1.Location = new System.Drawing.Point(-4, 5);
             TrackBar1.Margin = new Padding(0);
@@ -260,7 +260,7 @@ namespace LANNONORWindowsControls
             // 
             // lblMax
             // 
-            lblMax.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Right);
+            lblMax.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             lblMax.ImageAlign = ContentAlignment.MiddleLeft;
             lblMax.Location = new System.Drawing.Point(178, 33);
             lblMax.Margin = new Padding(5);

@@ -14,7 +14,7 @@ namespace LANNONORWindowsControls
         public VerticalLabel()
         {
             // The drawing origin depends on the height, so any resize needs a repaint.
-            Resize += new EventHandler(VTextBox_Resize);
+            Resize += new EventHandler(VerticalLabel_Resize);
             
             InitializeComponent();
         }
@@ -94,7 +94,7 @@ namespace LANNONORWindowsControls
             drawBrush.Dispose();
         }
 
-        private void VTextBox_Resize(object sender, EventArgs e)
+        private void VerticalLabel_Resize(object sender, EventArgs e)
         {
             Invalidate();
         }
