@@ -7,7 +7,7 @@ namespace LANNONOR.UtilFunctions.HamFunctions
 {
     public static class GridsquaresExtensions
     {
-        // preliminary understanding, this checks for gridsquare form
+        // Checks for the gridsquare forms of four, six and eight characters
         public static bool IsGridSquare(this string str)
         {
             /* 6 digit grid Valid for levels 1, 2 and 3. Level 1 grid : first 2 characters, Level 2 grid : first 4 characters, Level 3 grid : all 6 characters. */
@@ -100,9 +100,9 @@ namespace LANNONOR.UtilFunctions.HamFunctions
             var TMPgrid = new double[6];
 
             // Only the first six characters are read, so digits after the subsquare are ignored.
-            TMPgrid[4] = (double)(ALTgrid[4] - 65) / 24.0 / 10.0;
-            TMPgrid[2] = (double)(ALTgrid[2] - 48) / 10.0;
-            TMPgrid[0] = (double)(ALTgrid[0] - 65);
+            TMPgrid[4] = (ALTgrid[4] - 65) / 24.0 / 10.0;
+            TMPgrid[2] = (ALTgrid[2] - 48) / 10.0;
+            TMPgrid[0] = ALTgrid[0] - 65;
 
             Temp3 = (TMPgrid[0] + TMPgrid[2] + TMPgrid[4]) * 20.0;
 
@@ -114,15 +114,14 @@ namespace LANNONOR.UtilFunctions.HamFunctions
             // centre.
             Tempdegx1 = Tempdegx1 + 0.041666666;
 
-            TMPgrid[1] = (double)(ALTgrid[1] - 65);
-            TMPgrid[3] = (double)(ALTgrid[3] - 48) / 10.0;
-            TMPgrid[5] = (double)(ALTgrid[5] - 65) / 24.0 / 10.0;
+            TMPgrid[1] = ALTgrid[1] - 65;
+            TMPgrid[3] = (ALTgrid[3] - 48) / 10.0;
+            TMPgrid[5] = (ALTgrid[5] - 65) / 24.0 / 10.0;
 
             // Adds half a subsquare height (1/48 degree) for the same centring.
             var Tempdegy1 = (TMPgrid[1] + TMPgrid[3] + TMPgrid[5]) * 10.0 - 90.0 + 0.0208;
-            var ans = new LatLon(Tempdegy1, Tempdegx1);
 
-            return ans;
+            return new LatLon(Tempdegy1, Tempdegx1);
         }
 
         public ClosestGridSquare ClosestGridSquare(double CallLat, double CallLon, string Grid1, string Grid2)

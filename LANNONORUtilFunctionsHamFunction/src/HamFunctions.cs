@@ -6,7 +6,7 @@ namespace LANNONOR.UtilFunctions.HamFunctions
     public static class HamFunctions
     {
         //************************************/
-        // PurpOse  : Determines if a call i valid.  This is a loose check
+        // Purpose  : Determines if a call is valid.  This is a loose check
         // Notes    : Function that tests calls for valid call formats.
         //            Returns TRUE or FALSE.
         //************************************/
