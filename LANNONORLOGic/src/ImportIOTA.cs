@@ -14,39 +14,37 @@ namespace LANNONOR.LOGic
             XMLDATA.XmlResolver = null;
             XMLDATA.LoadXml(myXML);
 
-            // create XML declaration 
+            // the document returned, with an XML declaration
             XmlDocument doc = new XmlDocument();
-            doc.CreateXmlDeclaration("1.0", "utf-8", null);
 
-            //ceate actual elements
-            XmlElement MyXML = doc.CreateElement("Groups");
-            XmlDeclaration xmldecl;
-            xmldecl = doc.CreateXmlDeclaration("1.0", "utf-8", null);
+            //create actual elements
+            XmlElement groups = doc.CreateElement("Groups");
+            XmlDeclaration xmldecl = doc.CreateXmlDeclaration("1.0", "utf-8", null);
             // DocumentElement is still null here, so the declaration is appended first and
             // precedes the Groups root.
             doc.InsertBefore(xmldecl, doc.DocumentElement);
-            doc.AppendChild(MyXML);
+            doc.AppendChild(groups);
              
             // get all the groups from the XML DOC
-            XmlNodeList lstCity = XMLDATA.GetElementsByTagName("groupInfo");
+            XmlNodeList groupInfos = XMLDATA.GetElementsByTagName("groupInfo");
 
-            foreach (XmlNode city in lstCity)
+            foreach (XmlNode groupInfo in groupInfos)
             {
-                // Add this County
-                XmlElement newData = doc.CreateElement("Group");               
-                doc.DocumentElement.AppendChild(newData);
+                // Add this group
+                XmlElement group = doc.CreateElement("Group");               
+                doc.DocumentElement.AppendChild(group);
 
                 // Add the Reference
-                XmlElement County = doc.CreateElement("value");
-                County.InnerText = city["grpRef"].InnerText;
-                newData.AppendChild(County);
+                XmlElement ValueEle = doc.CreateElement("value");
+                ValueEle.InnerText = groupInfo["grpRef"].InnerText;
+                group.AppendChild(ValueEle);
 
-                // Add the county name to the storage
-                XmlElement County_Name = doc.CreateElement("Descr");
+                // Add the group name as its description
+                XmlElement DescrEle = doc.CreateElement("Descr");
                  // Note the spaces already in this text: with a comment the description ends "name
                  // prefixes  (COMMENT)", without one it ends in a single trailing space.
-                 string AKA = city["grpComment"] == null ? "" : " (" + city["grpComment"].InnerText.Trim().ToUpper() + ")";
-                string prefixes = city["prefixes"].InnerText.ToUpper();
+                 string AKA = groupInfo["grpComment"] == null ? "" : " (" + groupInfo["grpComment"].InnerText.Trim().ToUpper() + ")";
+                string prefixes = groupInfo["prefixes"].InnerText.ToUpper();
                 if (prefixes == "VARIOUS") 
                 { 
                     prefixes = "VARIOUS PREFIXES"; 
@@ -56,64 +54,64 @@ namespace LANNONOR.LOGic
                 { 
                     prefixes = prefixes.Substring(0, prefixes.IndexOf(";")); 
                 } 
-                County_Name.InnerText = city["grpName"].InnerText.ToUpper() + " " + prefixes + " " + AKA.ToUpper();
-                newData.AppendChild(County_Name);
+                DescrEle.InnerText = groupInfo["grpName"].InnerText.ToUpper() + " " + prefixes + " " + AKA.ToUpper();
+                group.AppendChild(DescrEle);
 
                 // Create the comments - this is the list of islands in the group
                 XmlElement CommentEle = doc.CreateElement("Comment");                
-                CommentEle.InnerText = GetIslands(city["grpContent"] as XmlElement);
-                newData.AppendChild(CommentEle);
+                CommentEle.InnerText = GetIslands(groupInfo["grpContent"] as XmlElement);
+                group.AppendChild(CommentEle);
 
-                // Create the excludes - this is the list of islands which are also members of another grop
+                // Create the excludes - this is the list of islands which are also members of another group
                 XmlElement ExcludesEle = doc.CreateElement("Excludes");
-                ExcludesEle.InnerText = GetIslands(city["grpExcludes"] as XmlElement);
-                newData.AppendChild(ExcludesEle);
+                ExcludesEle.InnerText = GetIslands(groupInfo["grpExcludes"] as XmlElement);
+                group.AppendChild(ExcludesEle);
                 
                 XmlElement DeletedEle = doc.CreateElement("Deleted");
                 // Deleted and Unactivatd are exclusive: status must equal the word exactly,
                 // ignoring case; a missing status sets both false.
-                DeletedEle.InnerText = (city["status"] == null ? "" : city["status"].InnerText.ToUpper()) == "DELETED"?"true":"false";
-                newData.AppendChild(DeletedEle);
+                DeletedEle.InnerText = (groupInfo["status"] == null ? "" : groupInfo["status"].InnerText.ToUpper()) == "DELETED"?"true":"false";
+                group.AppendChild(DeletedEle);
 
                 XmlElement UnactivatdEle = doc.CreateElement("Unactivatd");
-                UnactivatdEle.InnerText = (city["status"] == null ? "" : city["status"].InnerText.ToUpper()) == "UNACTIVATED"?"true":"false";
-                newData.AppendChild(UnactivatdEle);
+                UnactivatdEle.InnerText = (groupInfo["status"] == null ? "" : groupInfo["status"].InnerText.ToUpper()) == "UNACTIVATED"?"true":"false";
+                group.AppendChild(UnactivatdEle);
 
                 XmlElement Field_name = doc.CreateElement("Field_name");
                 Field_name.InnerText = "IOTA";
-                newData.AppendChild(Field_name);
+                group.AppendChild(Field_name);
 
                 XmlElement MiscEle = doc.CreateElement("Misc");
                 // grpRef, prefixes, grpName and dxcc are required; if any is missing the indexer
                 // yields null and the whole import throws. A missing id attribute gives "".
-                MiscEle.InnerText = city["dxcc"].GetAttribute("id");
-                newData.AppendChild(MiscEle);
+                MiscEle.InnerText = groupInfo["dxcc"].GetAttribute("id");
+                group.AppendChild(MiscEle);
             }
             return doc.InnerXml;
         }
 
         /// <summary>
-        /// Joins the text of every island element under E with ", ", upper-cased with newlines
-        /// removed. E must not be null: a group missing grpContent or grpExcludes makes the "as"
+        /// Joins the text of every island element under list with ", ", upper-cased with newlines
+        /// removed. list must not be null: a group missing grpContent or grpExcludes makes the "as"
         /// cast yield null and this throws.
         /// </summary>
-        private static string GetIslands(XmlElement E)
+        private static string GetIslands(XmlElement list)
         {
-            string sb = "";
+            string islands = "";
             //get all islands items within the list element
-            XmlNodeList lstIslands = E.GetElementsByTagName("island");
+            XmlNodeList lstIslands = list.GetElementsByTagName("island");
             if (lstIslands != null)
             {
-                foreach (XmlElement ePhotoSize in lstIslands)
+                foreach (XmlElement island in lstIslands)
                 {// add each value to the export element
-                    sb += ePhotoSize.InnerText + ", ";   
+                    islands += island.InnerText + ", ";   
                 }
             }
             // Drops the trailing ", " left by the loop; an empty list stays "".
-            if (!string.IsNullOrEmpty(sb)) { 
-                sb = sb.Substring(0, sb.Length - 2); 
+            if (!string.IsNullOrEmpty(islands)) { 
+                islands = islands.Substring(0, islands.Length - 2); 
             }
-            return sb.ToUpper().Replace("\n", "");
+            return islands.ToUpper().Replace("\n", "");
         }
     }
 }
