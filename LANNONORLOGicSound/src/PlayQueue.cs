@@ -95,7 +95,7 @@ public class PlayQueue : LANNONOR.Sound.PlayQueue, IDisposable
             // keyHardwareIO from an earlier Setup.
             if (this.pttPooledPort != null)
                 {
-                pttdelegate((bool)_PTT);                        // Call necessary PTT control method: key_dtr or key_rts
+                pttdelegate(_PTT);                        // Call necessary PTT control method: key_dtr or key_rts
                 }
             }
         }       // public Boolean PTT

@@ -61,9 +61,8 @@ namespace LANNONOR.LOGic.UploadeQSL
 
 			post_parameters.Add("AsyncMode", "False");
 
-			string uri = URL;
 			string userAgent = "LOGic/LANNONOR .Net Library";
-			HttpWebResponse webResponse = FormUpload.MultipartFormDataPost(uri, userAgent, post_parameters);
+			HttpWebResponse webResponse = FormUpload.MultipartFormDataPost(URL, userAgent, post_parameters);
 
 			// Whole page is read before parsing; the response is closed once it has been read, or
 			// when reading it fails.
