@@ -63,7 +63,7 @@ namespace LOGicModel.HamObjects
             var BLR = from x in BandMasterList
                       where (Frequency >= x.Freq_L && Frequency <= x.Freq_H)
                       orderby x.Freq_L descending
-                      select (x);
+                      select x;
 
             // With ranges 50-99.999 and 222-225, a frequency of 222 matches only the second, while
             // 60 matches only the first.

@@ -69,7 +69,7 @@ namespace LOGicModel.HamObjects
     {
         readonly string? _ModeComparable;
 
-        // define a BaseMode that covers USB/LSB as SSB and CWU, CWL, CW-R as CW
+        // define a BaseMode that covers USB/LSB as SSB, CWN, CWR and CWNR as CW, and RTTYU as RTTY
         public string? BaseMode
         {
             get
