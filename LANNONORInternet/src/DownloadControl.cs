@@ -240,16 +240,14 @@ namespace LANNONOR.Internet
             set
             {
                 EventHandler handler = this.btnCancel_Click;
-                Button btnCancel = this._btnCancel;
-                if (btnCancel != null)
+                if (this._btnCancel != null)
                 {
-                    btnCancel.Click -= handler;
+                    this._btnCancel.Click -= handler;
                 }
                 this._btnCancel = value;
-                btnCancel = this._btnCancel;
-                if (btnCancel != null)
+                if (this._btnCancel != null)
                 {
-                    btnCancel.Click += handler;
+                    this._btnCancel.Click += handler;
                 }
             }
         }
@@ -290,16 +288,14 @@ namespace LANNONOR.Internet
             set
             {
                 EventHandler handler = this.btnDownload_Click;
-                Button btnDownload = this._btnDownload;
-                if (btnDownload != null)
+                if (this._btnDownload != null)
                 {
-                    btnDownload.Click -= handler;
+                    this._btnDownload.Click -= handler;
                 }
                 this._btnDownload = value;
-                btnDownload = this._btnDownload;
-                if (btnDownload != null)
+                if (this._btnDownload != null)
                 {
-                    btnDownload.Click += handler;
+                    this._btnDownload.Click += handler;
                 }
             }
         }
@@ -314,16 +310,14 @@ namespace LANNONOR.Internet
             set
             {
                 EventHandler handler = this.txtURL_TextChanged;
-                TextBox txtURL = this._txtURL;
-                if (txtURL != null)
+                if (this._txtURL != null)
                 {
-                    txtURL.TextChanged -= handler;
+                    this._txtURL.TextChanged -= handler;
                 }
                 this._txtURL = value;
-                txtURL = this._txtURL;
-                if (txtURL != null)
+                if (this._txtURL != null)
                 {
-                    txtURL.TextChanged += handler;
+                    this._txtURL.TextChanged += handler;
                 }
             }
         }
@@ -364,16 +358,14 @@ namespace LANNONOR.Internet
             set
             {
                 EventHandler handler = this.Label2_Click;
-                Label label = this._Label2;
-                if (label != null)
+                if (this._Label2 != null)
                 {
-                    label.Click -= handler;
+                    this._Label2.Click -= handler;
                 }
                 this._Label2 = value;
-                label = this._Label2;
-                if (label != null)
+                if (this._Label2 != null)
                 {
-                    label.Click += handler;
+                    this._Label2.Click += handler;
                 }
             }
         }
@@ -400,17 +392,15 @@ namespace LANNONOR.Internet
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler handler = this.Timer1_Tick;
-                Timer statusTimer = this._StatusTimer;
-                if (statusTimer != null)
+                EventHandler handler = this.StatusTimer_Tick;
+                if (this._StatusTimer != null)
                 {
-                    statusTimer.Tick -= handler;
+                    this._StatusTimer.Tick -= handler;
                 }
                 this._StatusTimer = value;
-                statusTimer = this._StatusTimer;
-                if (statusTimer != null)
+                if (this._StatusTimer != null)
                 {
-                    statusTimer.Tick += handler;
+                    this._StatusTimer.Tick += handler;
                 }
             }
         }
@@ -425,16 +415,14 @@ namespace LANNONOR.Internet
             set
             {
                 DoWorkEventHandler handler = this.BackgroundWorker1_DoWork;
-                BackgroundWorker backgroundWorker = this._BackgroundWorker1;
-                if (backgroundWorker != null)
+                if (this._BackgroundWorker1 != null)
                 {
-                    backgroundWorker.DoWork -= handler;
+                    this._BackgroundWorker1.DoWork -= handler;
                 }
                 this._BackgroundWorker1 = value;
-                backgroundWorker = this._BackgroundWorker1;
-                if (backgroundWorker != null)
+                if (this._BackgroundWorker1 != null)
                 {
-                    backgroundWorker.DoWork += handler;
+                    this._BackgroundWorker1.DoWork += handler;
                 }
             }
         }
@@ -462,16 +450,14 @@ namespace LANNONOR.Internet
             set
             {
                 EventHandler handler = this.chkEditURL_CheckedChanged;
-                CheckBox chkEditURL = this._chkEditURL;
-                if (chkEditURL != null)
+                if (this._chkEditURL != null)
                 {
-                    chkEditURL.CheckedChanged -= handler;
+                    this._chkEditURL.CheckedChanged -= handler;
                 }
                 this._chkEditURL = value;
-                chkEditURL = this._chkEditURL;
-                if (chkEditURL != null)
+                if (this._chkEditURL != null)
                 {
-                    chkEditURL.CheckedChanged += handler;
+                    this._chkEditURL.CheckedChanged += handler;
                 }
             }
         }
@@ -499,16 +485,14 @@ namespace LANNONOR.Internet
             set
             {
                 EventHandler handler = this.btnDefaultURL_Click;
-                Button btnDefaultURL = this._btnDefaultURL;
-                if (btnDefaultURL != null)
+                if (this._btnDefaultURL != null)
                 {
-                    btnDefaultURL.Click -= handler;
+                    this._btnDefaultURL.Click -= handler;
                 }
                 this._btnDefaultURL = value;
-                btnDefaultURL = this._btnDefaultURL;
-                if (btnDefaultURL != null)
+                if (this._btnDefaultURL != null)
                 {
-                    btnDefaultURL.Click += handler;
+                    this._btnDefaultURL.Click += handler;
                 }
             }
         }
@@ -876,16 +860,11 @@ namespace LANNONOR.Internet
         {
             get
             {
-                string result;
                 if (this.sb == null)
                 {
-                    result = "";
+                    return "";
                 }
-                else
-                {
-                    result = this.sb.ToString();
-                }
-                return result;
+                return this.sb.ToString();
             }
         }
 
@@ -976,8 +955,8 @@ namespace LANNONOR.Internet
 
         public void ChangeTexts()
         {
-            Label3.Text = Conversions.ToString(Operators.AddObject("File Size: ", Interaction.IIf(this.percent < 0.0, "Unknown", Conversions.ToString(Math.Round(this.length / 1024.0, 0)) + " KB")));
-            this.lblStatus.Text = Conversions.ToString(Operators.ConcatenateObject("Downloaded " + Conversions.ToString(Math.Round(this.nTotalRead / 1024.0, 0)) + " KB ", Interaction.IIf(this.percent == -1.0, "", " of " + Conversions.ToString(Math.Round(this.length / 1024.0, 0)) + " KB (" + ProgressBar1.Value.ToString() + "%)")));
+            Label3.Text = "File Size: " + (this.percent < 0.0 ? "Unknown" : Conversions.ToString(Math.Round(this.length / 1024.0, 0)) + " KB");
+            this.lblStatus.Text = "Downloaded " + Conversions.ToString(Math.Round(this.nTotalRead / 1024.0, 0)) + " KB " + (this.percent == -1.0 ? "" : " of " + Conversions.ToString(Math.Round(this.length / 1024.0, 0)) + " KB (" + ProgressBar1.Value.ToString() + "%)");
             if (this.currentspeed == -1.0)
             {
                 this.Label2.Text = "Speed: calculating...";
@@ -1001,7 +980,7 @@ namespace LANNONOR.Internet
 
         public void Download()
         {
-            if (Operators.CompareString(this.txtURL.Text, "", false) != 0 && (this.txtURL.Text.Trim().StartsWith("http://") || this.txtURL.Text.Trim().StartsWith("https://") || this.txtURL.Text.Trim().StartsWith("ftp://")))
+            if (this.txtURL.Text != "" && (this.txtURL.Text.Trim().StartsWith("http://") || this.txtURL.Text.Trim().StartsWith("https://") || this.txtURL.Text.Trim().StartsWith("ftp://")))
             {
                 this.txtURL.Text = this.txtURL.Text.Trim();
                 this.txtURL.Enabled = false;
@@ -1062,11 +1041,9 @@ namespace LANNONOR.Internet
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
                 MessageBox.Show("An error occurred while downloading file. Possible causes:\r\n1) File doesn't exist\r\n2) Remote server error\r\n\r\nError: " + ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 DownloadControl.DownloadCompleteSafe failedMethod = new DownloadControl.DownloadCompleteSafe(DownloadComplete);
                 Invoke(failedMethod, new object[] { true });
-                ProjectData.ClearProjectError();
                 return;
             }
 
@@ -1102,7 +1079,7 @@ namespace LANNONOR.Internet
             int blocksSinceRecalc = 0;
             int bytesSinceRecalc = 0;
 
-            var bytes = new byte[4096];
+            var bytes = new byte[DOWNLOADBLOCKSIZE];
             // One decoder for the whole stream, so a character split across two blocks is kept.
             var decoder = enc.GetDecoder();
             var chars = new char[enc.GetMaxCharCount(DOWNLOADBLOCKSIZE)];
@@ -1212,7 +1189,7 @@ namespace LANNONOR.Internet
             this.BackgroundWorker1.CancelAsync();
         }
 
-        private void Timer1_Tick(object sender, EventArgs e)
+        private void StatusTimer_Tick(object sender, EventArgs e)
         {
             this.ChangeTexts();
         }
