@@ -388,11 +388,10 @@ namespace LANNONORSoundUI {
 		const int DBT_DEVTYP_DEVICEINTERFACE = 5;
 		const int DEVICE_NOTIFY_WINDOW_HANDLE = 0;
 
-		IntPtr r;
+		IntPtr deviceNotificationHandle;
 		public EV oev;
 		SoundControlsConfig config;
 		int DesignHeight;
-		bool IsConfigRead;
 		public bool NeedToRebuildCombo;
 
 		private void InteropUserControl_Click(object sender, EventArgs e) {
@@ -476,11 +475,10 @@ namespace LANNONORSoundUI {
 			ControlAdded += InteropUserControl_ControlAdded;
 			Load += SoundControls_Load;
 
-			r = default(IntPtr);
+			deviceNotificationHandle = default(IntPtr);
 			oev = new EV();
 			config = new SoundControlsConfig();
 			DesignHeight = 205;
-			IsConfigRead = false;
 			NeedToRebuildCombo = false;
 			_ConfigFileName = "";
 			_ConfigSection = "";
@@ -520,7 +518,6 @@ namespace LANNONORSoundUI {
 						// device type, so offset 4 is the device type. Only device-interface
 						// broadcasts are acted on.
 						if ((Marshal.ReadInt32(ptr: m.LParam, ofs: 4) == DBT_DEVTYP_DEVICEINTERFACE)) {
-							Win32.DEV_BROADCAST_DEVICEINTERFACE dbi = (Win32.DEV_BROADCAST_DEVICEINTERFACE)(Marshal.PtrToStructure(m.LParam, typeof(Win32.DEV_BROADCAST_DEVICEINTERFACE)));
 							// This only sets a flag. The list is rebuilt on the next mouse-down on
 							// the device combo, so a burst of plug and unplug messages costs one
 							// rebuild.
@@ -530,7 +527,7 @@ namespace LANNONORSoundUI {
 					break;
 
 				case WM_CREATE:
-					if ((Conversions.ToBoolean(_More))) {
+					if (_More) {
 						chkMoreLess.Visible = false;
 					}
 					break;
@@ -579,31 +576,28 @@ namespace LANNONORSoundUI {
 			}
 		}
 
-		private object _ConfigSection;
+		private string _ConfigSection;
 		public string ConfigSection {
 			get {
-				return Conversions.ToString(_ConfigSection);
+				return _ConfigSection;
 			}
 			set {
 				_ConfigSection = value;
 			}
 		}
 
-		/// <summary>
-		/// Stored as object and converted with the VB runtime on every read.
-		/// </summary>
-		private object _More;
+		private bool _More;
 		[DefaultValue(false)]
 		public bool More {
 			get {
-				return Conversions.ToBoolean(_More);
+				return _More;
 			}
 			set {
 				_More = value;
-				Label_Balance.Visible = Conversions.ToBoolean(_More);
-				Label_R.Visible = Conversions.ToBoolean(_More);
-				Label_L.Visible = Conversions.ToBoolean(_More);
-				if ((Conversions.ToBoolean(_More))) {
+				Label_Balance.Visible = _More;
+				Label_R.Visible = _More;
+				Label_L.Visible = _More;
+				if (_More) {
 					this.Height = this.DesignHeight;
 					chkMoreLess.Image = global::LANNONORSoundUI.My.Resources.SoundControlResource.up;
 				}
@@ -676,12 +670,12 @@ namespace LANNONORSoundUI {
 		public delegate void MoreChangedEventHandler();
 
 		public void init() {
-			if ((Conversions.ToBoolean(_More))) {
+			if (_More) {
 				chkMoreLess.Visible = false;
 			}
 			// Reading Handle creates the window handle if it does not exist yet, so device
 			// notifications can be registered here.
-			r = this.RegisterHidNotification();
+			deviceNotificationHandle = this.RegisterUsbDeviceNotification();
 
 			btnCenter.Text = " ";
 
@@ -702,7 +696,7 @@ namespace LANNONORSoundUI {
 			chkMute.Checked = false;
 			// Moving the volume always unmutes. At 0 the mute button is disabled, since muting
 			// silence changes nothing.
-			chkMute.Enabled = TrackBarVolume.Value == 0 ? false : true;
+			chkMute.Enabled = TrackBarVolume.Value != 0;
 		}
 
 		private void TrackBarPan_Scroll(object sender, EventArgs e) {
@@ -749,11 +743,10 @@ namespace LANNONORSoundUI {
 
 		private void comboboxDevice_SelectedIndexChanged(object sender, EventArgs e) {
 			if ((_LANNONORSoundObj != null)) {
-				LANNONOR.Sound.PlayQueue obj1 = _LANNONORSoundObj;
 				// Combo indexes line up with PlayDevices only because setupCombo adds the devices
 				// in the same order.
-				string guid = ((LANNONOR.Sound.PlayQueue.PlayDeviceInfo)(obj1.PlayDevices[((ComboBox)sender).SelectedIndex])).DriverGUID;
-				obj1.Open(_LANNONORSoundObj.Handle, guid);
+				string guid = ((LANNONOR.Sound.PlayQueue.PlayDeviceInfo)(_LANNONORSoundObj.PlayDevices[((ComboBox)sender).SelectedIndex])).DriverGUID;
+				_LANNONORSoundObj.Open(_LANNONORSoundObj.Handle, guid);
 				chkMute.Checked = false;
 			}
 		}
@@ -770,23 +763,23 @@ namespace LANNONORSoundUI {
 		private void setupCombo(Guid myGuid) {
 			comboboxDevice.Items.Clear();
 			int i = 0;
-			int o = 0;
+			int selected = 0;
 			if ((_LANNONORSoundObj != null)) {
 				// prefill combobox with devices available
 				foreach (LANNONOR.Sound.PlayQueue.PlayDeviceInfo device in _LANNONORSoundObj.PlayDevices) {
 					comboboxDevice.Items.Add(device.Description);
-					// DriverGUID must parse as a GUID, or the constructor throws. With no match, o
-					// stays 0 and the first device is selected. With several matches, the last one
-					// wins.
+					// DriverGUID must parse as a GUID, or the constructor throws. With no match,
+					// selected stays 0 and the first device is selected. With several matches, the
+					// last one wins.
 					if ((myGuid == new Guid(device.DriverGUID))) {
-						o = i;
+						selected = i;
 					}
 					i += 1;
 				}
 				// Items.Clear left SelectedIndex at -1, so this assignment always changes the
 				// index and raises SelectedIndexChanged, which opens the chosen device. Rebuilding
 				// the list therefore also reopens the output.
-				comboboxDevice.SelectedIndex = o;
+				comboboxDevice.SelectedIndex = selected;
 			}
 			else {
 				SetupNoSoundAvailable();
@@ -811,7 +804,7 @@ namespace LANNONORSoundUI {
 		/// device values while the controls still exist, and only then dispose the base control.
 		/// </summary>
 		private void Dispose() {
-			Win32.UnregisterDeviceNotification(r);
+			Win32.UnregisterDeviceNotification(deviceNotificationHandle);
 			if ((_LANNONORSoundObj != null)) {
 				_LANNONORSoundObj.OnQueueStart -= oev.OnQueueStart;
 				_LANNONORSoundObj.OnQueueDone -= oev.OnQueueDone;
@@ -837,7 +830,7 @@ namespace LANNONORSoundUI {
 			// File name and section must be set before init, because this is the only place they
 			// are handed to the config.
 			config.SetConfigurationFileName(_ConfigFileName);
-			config.SetConfigurationSection(Conversions.ToString(_ConfigSection));
+			config.SetConfigurationSection(_ConfigSection);
 
 			config.ReadKeysFromConfig();
 
@@ -883,7 +876,7 @@ namespace LANNONORSoundUI {
 		}
 
 		// register for device arrival/removal notifications
-		private IntPtr RegisterHidNotification() {
+		private IntPtr RegisterUsbDeviceNotification() {
 
 			Win32.DEV_BROADCAST_DEVICEINTERFACE data = new Win32.DEV_BROADCAST_DEVICEINTERFACE();
 			int size = Marshal.SizeOf(data);
