@@ -103,8 +103,8 @@ namespace LANNONOR.Spots
         // it was seen. A spot still among the latest rows is then returned again.
         DateTime cutoff = DateTime.Now.AddMilliseconds(-CleanupInterval);
 
-        foreach (var expired in ProcessedIDs.Where(x => x.Value < cutoff).Select(x => new { x.Key }).ToList())
-          ProcessedIDs.Remove(expired.Key);
+        foreach (int expired in ProcessedIDs.Where(x => x.Value < cutoff).Select(x => x.Key).ToList())
+          ProcessedIDs.Remove(expired);
       }
     }
 

@@ -108,7 +108,7 @@ namespace RegasmX
                 System.Environment.Exit(-1);
             }
 
-            int i = 0;
+            int count = 0;
             foreach (string file in files)
             {
                 Assembly assembly = null;
@@ -134,7 +134,7 @@ namespace RegasmX
                     {
                         if (rs.UnregisterAssembly(assembly))
                         {
-                            i++;
+                            count++;
                             if (!silent)
                             {
                                 Console.WriteLine("{0} unregistered successfully", file);
@@ -182,7 +182,7 @@ namespace RegasmX
                     {
                         if (rs.RegisterAssembly(assembly, regflags))
                         {
-                            i++;
+                            count++;
                             if (!silent)
                             {
                                 Console.WriteLine("{0} registered successfully", file);
@@ -219,11 +219,11 @@ namespace RegasmX
             // Display number of files
             if (!silent)
             {
-                Console.WriteLine("\nExit code: {0} ", i == 0 ? -2 : i);
+                Console.WriteLine("\nExit code: {0} ", count == 0 ? -2 : count);
             }
             // No files registered  - Error Exit Code -2
             // Else Return total files registered
-            System.Environment.Exit(i == 0 ? -2 : i);
+            System.Environment.Exit(count == 0 ? -2 : count);
         }   // Main
 
 
@@ -252,7 +252,7 @@ namespace RegasmX
             System.Environment.Exit(0);
         }
 
-        internal class ExporterNotiferSink : ITypeLibExporterNotifySink
+        internal class ExporterNotifierSink : ITypeLibExporterNotifySink
         {
             #region ITypeLibExporterNotifySink Members
 
@@ -281,22 +281,22 @@ namespace RegasmX
 
 
 
-            public static ITypeLib GenerateTLBFromAsm(string pathToAssmebly)
+        public static ITypeLib GenerateTLBFromAsm(string pathToAssembly)
         {
             ITypeLib typeLib = null; 
 
-            ExporterNotiferSink snkr = new ExporterNotiferSink();
+            ExporterNotifierSink sink = new ExporterNotifierSink();
 
-            Assembly asm = Assembly.LoadFrom(pathToAssmebly);
+            Assembly asm = Assembly.LoadFrom(pathToAssembly);
             if (asm != null)
             {
                 // Build TLB File Name
-                String tlbFile = Path.GetDirectoryName(pathToAssmebly) + "\\" + Path.GetFileNameWithoutExtension(pathToAssmebly) + ".tlb";
+                String tlbFile = Path.GetDirectoryName(pathToAssembly) + "\\" + Path.GetFileNameWithoutExtension(pathToAssembly) + ".tlb";
 
                 TypeLibConverter tlbConverter = new TypeLibConverter();
                 typeLib = (ITypeLib)(tlbConverter.ConvertAssemblyToTypeLib(asm,
                         tlbFile,
-                        TypeLibExporterFlags.None, snkr));
+                        TypeLibExporterFlags.None, sink));
                 ((UCOMICreateTypeLib)typeLib).SaveAllChanges();
 
 
