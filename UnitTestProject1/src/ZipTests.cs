@@ -8,10 +8,10 @@ namespace UnitTestProject1
     /// Makes its own small archive in a temporary folder and extracts one entry from it.
     /// </summary>
     [TestClass]
-    public class UnitTest1
+    public class ZipTests
     {
         [TestMethod]
-        public void TestMethod1()
+        public void UnzipEntryToFileExtractsTheNamedEntry()
         {
             string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Directory.CreateDirectory(dir);
